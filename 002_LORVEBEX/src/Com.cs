@@ -1,0 +1,6 @@
+namespace LORVEBEX
+{
+	public class Com
+	{
+	}
+}

@@ -1,0 +1,216 @@
+using System;
+namespace LORVEBEX
+{
+	public static class Times
+	{
+		public static DateTime UnixZeroDateTime()
+		{
+			// The epoch has DateTimeKind.Unspecified, so no time zone conversion is applied in
+			// either direction.
+			return new DateTime(1970, 1, 1);
+		}
+		public static DateTime UnixToDateTime(int aUnixDateTime)
+		{
+			// An int covers seconds only up to early 2038, and negative values give dates before
+			// 1970.
+			return Times.UnixZeroDateTime().Add(TimeSpan.FromSeconds((double)aUnixDateTime));
+		}
+		public static int DateTimeToUnix(DateTime aDateTime)
+		{
+			// Floor rounds toward earlier times, so 1.5 seconds before the epoch gives -2, not -1.
+			return (int)Math.Floor(aDateTime.Subtract(Times.UnixZeroDateTime()).TotalSeconds);
+		}
+		public static string DateTimeToLogString(DateTime aDateTime)
+		{
+			return aDateTime.ToString("yyyy.MM.dd HH:mm:ss");
+		}
+		public static string NowAsLogString()
+		{
+			return Times.DateTimeToLogString(DateTime.Now);
+		}
+		public static string DateTimeToYmdHmsString(DateTime aDateTime)
+		{
+			return aDateTime.ToString("yyyyMMdd_HHmmss");
+		}
+		public static string NowAsYmdHmsString()
+		{
+			return Times.DateTimeToYmdHmsString(DateTime.Now);
+		}
+		public static string DateTimeToFileNameString(DateTime aDateTime)
+		{
+			return aDateTime.ToString("yyyy-MM-dd HH-mm-ss");
+		}
+		public static string NowAsFileNameString()
+		{
+			return Times.DateTimeToFileNameString(DateTime.Now);
+		}
+		/// <summary>
+		/// Expects exactly five space-separated fields, where the second is a short month name and
+		/// the fourth and fifth are put before the month.
+		/// </summary>
+		public static bool TryParseLongDataTimeString(string aDateTime, ref DateTime aResult)
+		{
+			string value = aDateTime;
+			char[] separator = new char[]
+			{
+				' '
+			};
+			string[] array = value.Split(separator);
+			bool result;
+			if (array.Length != 5)
+			{
+				result = false;
+			}
+			else
+			{
+				// IndexOf returns -1 when the name is missing, so a result of 0 or less means the
+				// month was not recognised.
+				int num = 1 + Strings.IndexOf(Constants.ShortMonthNames, array[1]);
+				if (num <= 0)
+				{
+					result = false;
+				}
+				else
+				{
+					// The fields are rebuilt as "field4 field5.month.field3", so the field order
+					// matters to DateTime.Parse.
+					string text = string.Format("{0} {1}.{2}.{3}", new object[]
+					{
+						array[3],
+						array[4],
+						num.ToString(),
+						array[2]
+					});
+					try
+					{
+						// DateTime.Parse uses the current culture, so whether this text parses can
+						// depend on the machine's settings.
+						aResult = DateTime.Parse(text);
+					}
+					catch (FormatException)
+					{
+						result = false;
+						return result;
+					}
+					result = true;
+				}
+			}
+			return result;
+		}
+		public static bool TryParseLongDataTimeString(string aDateTime, ref DateTime aResult, DateTime aDefault)
+		{
+			bool result;
+			// aResult is set to aDefault only when parsing fails, and the return value still
+			// reports the failure.
+			if (!Times.TryParseLongDataTimeString(aDateTime, ref aResult))
+			{
+				aResult = aDefault;
+				result = false;
+			}
+			else
+			{
+				result = true;
+			}
+			return result;
+		}
+		/// <summary>
+		/// Both inputs are trimmed, then must be exactly 8 digits (yyyyMMdd) and 6 digits (HHmmss).
+		/// </summary>
+		public static bool TryParseDateAndTime_A(string aDateYYYYMMDD, string aTimeHHNNSS, ref DateTime aDateTime)
+		{
+			string text = aDateYYYYMMDD.Trim();
+			string text2 = aTimeHHNNSS.Trim();
+			bool result;
+			if (text.Length != 8 || text2.Length != 6)
+			{
+				result = false;
+			}
+			else
+			{
+				try
+				{
+					// Only FormatException is caught, so an out-of-range part such as month 13
+					// throws ArgumentOutOfRangeException to the caller.
+					aDateTime = new DateTime(int.Parse(text.Substring(0, 4)), int.Parse(text.Substring(4, 2)), int.Parse(text.Substring(6, 2)), int.Parse(text2.Substring(0, 2)), int.Parse(text2.Substring(2, 2)), int.Parse(text2.Substring(4, 2)));
+				}
+				catch (FormatException)
+				{
+					result = false;
+					return result;
+				}
+				result = true;
+			}
+			return result;
+		}
+		/// <summary>
+		/// Expects MM?DD?YYYY and HH?MM?SS; the separator characters are skipped, not checked.
+		/// </summary>
+		public static bool TryParseDateAndTime_B(string aDate_MM_DD_YYYY, string aTime_HH_NN_SS, ref DateTime aDateTime)
+		{
+			string text = aDate_MM_DD_YYYY.Trim();
+			string text2 = aTime_HH_NN_SS.Trim();
+			bool result;
+			if (text.Length != 10 || text2.Length != 8)
+			{
+				result = false;
+			}
+			else
+			{
+				try
+				{
+					// As in the other parsers, an out-of-range value throws instead of returning
+					// false.
+					aDateTime = new DateTime(int.Parse(text.Substring(6, 4)), int.Parse(text.Substring(0, 2)), int.Parse(text.Substring(3, 2)), int.Parse(text2.Substring(0, 2)), int.Parse(text2.Substring(3, 2)), int.Parse(text2.Substring(6, 2)));
+				}
+				catch (FormatException)
+				{
+					result = false;
+					return result;
+				}
+				result = true;
+			}
+			return result;
+		}
+		/// <summary>
+		/// Same as TryParseDateAndTime_B, but with day and month swapped: DD?MM?YYYY.
+		/// </summary>
+		public static bool TryParseDateAndTime_C(string aDate_DD_MM_YYYY, string aTime_HH_NN_SS, ref DateTime aDateTime)
+		{
+			string text = aDate_DD_MM_YYYY.Trim();
+			string text2 = aTime_HH_NN_SS.Trim();
+			bool result;
+			if (text.Length != 10 || text2.Length != 8)
+			{
+				result = false;
+			}
+			else
+			{
+				try
+				{
+					aDateTime = new DateTime(int.Parse(text.Substring(6, 4)), int.Parse(text.Substring(3, 2)), int.Parse(text.Substring(0, 2)), int.Parse(text2.Substring(0, 2)), int.Parse(text2.Substring(3, 2)), int.Parse(text2.Substring(6, 2)));
+				}
+				catch (FormatException)
+				{
+					result = false;
+					return result;
+				}
+				result = true;
+			}
+			return result;
+		}
+		public static string FormatDateTime(string aFormat, DateTime aDateTime)
+		{
+			return "";
+		}
+		public static int MonthOf(DateTime aDateTime)
+		{
+			return 1;
+		}
+		public static int MonthIndexOf(DateTime aDateTime)
+		{
+			// Gives a zero-based month for array indexing, so it relies on MonthOf returning 1 to
+			// 12.
+			return Times.MonthOf(aDateTime) - 1;
+		}
+	}
+}
