@@ -266,7 +266,7 @@ namespace LORVEBEX {
       uint lRegID = 0;
       string lAccessMode = String.Empty;
       // The access mode is looked up only when both registry calls succeed.
-      if (Registry.IsRegisteredUser() && Registry.GetRegisteredUserID(out lRegID)) {
+      if (Registry.IsRegisteredUser() && Registry.GetRegisteredUserID(ref lRegID)) {
         lAccessMode = Registry.GetAccessMode(Registry.GetAccessMode(lRegID));
       }
       ShowAboutForm(lRegID, lAccessMode, aAssembly);

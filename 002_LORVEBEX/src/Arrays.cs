@@ -66,7 +66,7 @@ namespace LORVEBEX
             return null;
           }
          // A negative aLength is rejected even when both ends of the range lie inside the array.
-         if (!aIndex.Between(0, aSource.Length) || !(aIndex + aLength).Between(0, aSource.Length) || aLength < 0)
+         if (!Tools.Between(aIndex, 0, aSource.Length) || !Tools.Between(aIndex + aLength, 0, aSource.Length) || aLength < 0)
           {
             throw new ArgumentOutOfRangeException("LORVEBEX.Arrays.ToByteArray: ArgumentOutOfRangeException");
           }

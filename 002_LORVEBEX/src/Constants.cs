@@ -107,11 +107,11 @@ namespace LORVEBEX
         /// <summary>
         /// The golden ratio, about 1.618.
         /// </summary>
-        public static Double    GoldCut = (Math.Sqrt(5.0) + 1.0) / 2.0;
+        public static Double    GoldCut = (System.Math.Sqrt(5.0) + 1.0) / 2.0;
         /// <summary>
         /// Reciprocal of the natural log of the golden ratio, about 2.078; multiplying ln(x) by it
         /// gives the logarithm base GoldCut.
         /// </summary>
-        public static Double    GoldLogDiff = 1.0 / (1.0 * Math.Log(Constants.GoldCut));
+        public static Double    GoldLogDiff = 1.0 / (1.0 * System.Math.Log(Constants.GoldCut));
     }
 }

@@ -4,14 +4,9 @@ using System.Reflection;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using LORVEBEX.Types;
-using LORVEBEX.Expressions;
-using LORVEBEX.Plugins;
-using LORVEBEX.Customizers;
+using static LORVEBEX.Plugins;
 using LORVEBEX.Templatters;
-using LORVEBEX.Parsers;
 using LORVEBEX.Classes;
-using LORVEBEX.Migrations;
-using LORVEBEX.Controls;
 
 namespace LORVEBEX
 {

@@ -144,6 +144,10 @@ namespace LORVEBEX
     void Paint(object aSender, EventArgs aEventArgs);
   }
 
+  public interface IPropertyBag
+  {
+  }
+
   /// <summary>
   /// The Can members report whether the matching method is currently allowed; WakeupTime is used
   /// when Repeatedly is set.

@@ -4,6 +4,7 @@ using System.IO.Ports;
 using System.Threading;
 using LORVEBEX;
 using LORVEBEX.IO;
+using LORVEBEX.Classes;
 
 namespace LORVEBEX {
 /// <summary>

@@ -612,14 +612,14 @@ namespace LORVEBEX
             {
                 // Selecting zero length at the line start moves the caret there so ScrollToCaret
                 // shows the line.
-                aTextBoxBase.Select(Start, Math.Min(aTextBoxBase.TextLength - Start, 0));
+                aTextBoxBase.Select(Start, System.Math.Min(aTextBoxBase.TextLength - Start, 0));
                 aTextBoxBase.ScrollToCaret();
             }
 
             Start += aColumn;
             // Length is clipped to the text end; e.g. text length 10, Start 8, length 5 selects 2
             // characters.
-            aTextBoxBase.Select(Start, Math.Min(aTextBoxBase.TextLength - Start, aLength));
+            aTextBoxBase.Select(Start, System.Math.Min(aTextBoxBase.TextLength - Start, aLength));
             
             return true;
         }

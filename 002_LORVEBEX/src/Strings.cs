@@ -22,7 +22,7 @@ namespace LORVEBEX
 		public static string ToIdentifier(string aSource, ECodeNotation aCodeNotation)
 		{
 			if (string.IsNullOrEmpty(aSource)) return aSource;
-			if (aCodeNotation == ECodeNotation.Normal) return ToIdentifier(aSource);
+			if (aCodeNotation == ECodeNotation.None) return ToIdentifier(aSource);
 			char[] vChars = ToIdentifier(aSource).ToCharArray();
 			if (aCodeNotation == ECodeNotation.Pascal) vChars[0] = char.ToUpper(vChars[0]);
 			else if (aCodeNotation == ECodeNotation.Camel) vChars[0] = char.ToLower(vChars[0]);
@@ -75,7 +75,7 @@ namespace LORVEBEX
 			}
 			int vCount = aSource.Length - aIndex;
 			if (vCount <= 0 || aCount < 0) return string.Empty;
-			return aSource.Substring(aIndex, Math.Min(vCount, aCount));
+			return aSource.Substring(aIndex, System.Math.Min(vCount, aCount));
 		}
 
 		public static string Substring(string aSource, int aIndex)
@@ -208,7 +208,7 @@ namespace LORVEBEX
 		{
 			if (aToFind.Length <= 0) return -1;
 
-			aBufferLength = Math.Min(aBuffer.Length, aBufferLength);
+			aBufferLength = System.Math.Min(aBuffer.Length, aBufferLength);
 			if (aBufferLength < aToFind.Length) return -1;
 			aBufferLength = (aBufferLength - aToFind.Length) + 1;
 			for (int vBufferIndex = 0; vBufferIndex < aBufferLength; vBufferIndex++)
@@ -395,13 +395,13 @@ namespace LORVEBEX
 
 		public static bool Like(string aStringA, string aStringB)
 		{
-			int vLength = Math.Min(aStringA.Length, aStringB.Length);
+			int vLength = System.Math.Min(aStringA.Length, aStringB.Length);
 			return aStringA.Substring(0, vLength).ToUpper().Equals(aStringB.Substring(0, vLength).ToUpper());
 		}
 
 		public static bool RLike(string aStringA, string aStringB)
 		{
-			int vLength = Math.Min(aStringA.Length, aStringB.Length);
+			int vLength = System.Math.Min(aStringA.Length, aStringB.Length);
 			return aStringA.Substring(aStringA.Length - vLength).ToUpper().Equals(aStringB.Substring(aStringB.Length - vLength).ToUpper());
 		}
 

@@ -1,7 +1,5 @@
 using System;
 using System.ComponentModel;
-using LORVEBEX.Controls.Grids;
-using LORVEBEX.Controls.TreeViews;
 using LORVEBEX.Classes;
 
 namespace LORVEBEX {
@@ -70,7 +68,7 @@ namespace LORVEBEX {
     [Browsable(false)]
     public override int ImageIndex {
       get {
-        return (int)ImageIndexes.Blue;
+        return (int)ImageIndexes.Model;
       }
     }
 

@@ -13,7 +13,7 @@ namespace LORVEBEX
 			{
 				// Reads at most what is left after aIndex, limited to between 0 and the file
 				// length. For a 100-byte file with aIndex 40 and aCount 1000, 60 bytes are read.
-				long num = Tools.GetInbound(Math.Min(aCount, fileStream.Length - aIndex), 0L, fileStream.Length);
+				long num = Tools.GetInbound(System.Math.Min(aCount, fileStream.Length - aIndex), 0L, fileStream.Length);
 				byte[] array = new byte[num];
 				fileStream.Seek(aIndex, SeekOrigin.Begin);
 				// Only the bytes actually read are written, and the cast to int limits one load to

@@ -18,7 +18,7 @@ namespace LORVEBEX
 		public static int DateTimeToUnix(DateTime aDateTime)
 		{
 			// Floor rounds toward earlier times, so 1.5 seconds before the epoch gives -2, not -1.
-			return (int)Math.Floor(aDateTime.Subtract(Times.UnixZeroDateTime()).TotalSeconds);
+			return (int)System.Math.Floor(aDateTime.Subtract(Times.UnixZeroDateTime()).TotalSeconds);
 		}
 		public static string DateTimeToLogString(DateTime aDateTime)
 		{

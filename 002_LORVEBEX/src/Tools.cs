@@ -504,19 +504,19 @@ namespace LORVEBEX
         public static int DecimalToInt(decimal aValue) {
             // Math.Round rounds halves to even by default, so 2.5 becomes 2 and 3.5 becomes 4. The
             // cast to int gives an undefined result for values outside the int range.
-            return (int) Math.Round(aValue);
+            return (int) System.Math.Round(aValue);
         }
         /// <summary>
         /// Округление
         /// </summary>
         public static int DoubleToInt(double aValue) {
-            return (int) Math.Round(aValue);
+            return (int) System.Math.Round(aValue);
         }
         /// <summary>
         /// Округление
         /// </summary>
         public static int FloatToInt(float aValue) {
-            return (int) Math.Round(aValue);
+            return (int) System.Math.Round(aValue);
         }
         /// <summary>
         /// Диалоговое окно для отображения ошибок
@@ -619,13 +619,13 @@ namespace LORVEBEX
         /// Поиск наибольшего значения
         /// </summary>
         public static int Max(int aA, int aB, int aC) {
-            return Math.Max(Math.Max(aA, aB), aC);
+            return System.Math.Max(System.Math.Max(aA, aB), aC);
         }
         /// <summary>
         /// Поиск наименьшего значения
         /// </summary>
         public static int Min(int aA, int aB, int aC) {
-            return Math.Min(Math.Min(aA, aB), aC);
+            return System.Math.Min(System.Math.Min(aA, aB), aC);
         }
         /// <summary>
         /// Сортировка значений по возрастанию
@@ -646,7 +646,7 @@ namespace LORVEBEX
         public static int IndexOf(byte[] aSource, int aSize, byte aSearch) {
             // The search limit is the smaller of the array length and aSize, so an oversized aSize
             // cannot run past the array.
-            for (int lIndex = 0; lIndex < Math.Min(aSource.Length, aSize); lIndex++) {
+            for (int lIndex = 0; lIndex < System.Math.Min(aSource.Length, aSize); lIndex++) {
                 if (aSource[lIndex] == aSearch) {
                     return lIndex;
                 }
@@ -661,7 +661,7 @@ namespace LORVEBEX
             if (aToFind.Length <= 0) {
                 return -1;
             }
-            aBufferLength = Math.Min(aBuffer.Length, aBufferLength);
+            aBufferLength = System.Math.Min(aBuffer.Length, aBufferLength);
 
             if (aBufferLength < aToFind.Length) {
                 return -1;
@@ -718,7 +718,7 @@ namespace LORVEBEX
             }
             // The overlap runs from the larger start to the smaller end; it counts as empty by the
             // IsEmpty rule of Section.
-            aResult = new LORVEBEX.Types.Section(Math.Max(aSectionA.SP, aSectionB.SP), Math.Min(aSectionA.EP, aSectionB.EP));
+            aResult = new LORVEBEX.Types.Section(System.Math.Max(aSectionA.SP, aSectionB.SP), System.Math.Min(aSectionA.EP, aSectionB.EP));
             return !aResult.IsEmpty;
         }
         public static bool Intersect(LORVEBEX.Types.Section aSectionA, LORVEBEX.Types.Section aSectionB, out LORVEBEX.Types.Section aResult) {
@@ -737,7 +737,7 @@ namespace LORVEBEX
             // DivRem keeps the sign of the dividend, so Mod(-7, 3) is -1 rather than 2. A zero
             // divisor throws DivideByZeroException.
             int lResult;
-            Math.DivRem(aDividend, aDivisor, out lResult);
+            System.Math.DivRem(aDividend, aDivisor, out lResult);
             return lResult;
         }
         /// <summary>
@@ -747,7 +747,7 @@ namespace LORVEBEX
             // The uint values widen to long so that the long DivRem overload can take them; the
             // remainder always fits back into uint.
             long lResult;
-            Math.DivRem(aDividend, aDivisor, out lResult);
+            System.Math.DivRem(aDividend, aDivisor, out lResult);
             return (uint) lResult;
         }
         /// <summary>
@@ -755,7 +755,7 @@ namespace LORVEBEX
         /// </summary>
         public static int Div(int aDividend, int aDivisor) {
             int lResult;
-            return Math.DivRem(aDividend, aDivisor, out  lResult);
+            return System.Math.DivRem(aDividend, aDivisor, out  lResult);
         }
         /// <summary>
         /// Проверка массива на пустоту
@@ -770,31 +770,31 @@ namespace LORVEBEX
         /// Округление
         /// </summary>
         public static float Round(float aValue, int aDecimals) {
-            return (float)Math.Round(aValue, aDecimals);
+            return (float)System.Math.Round(aValue, aDecimals);
         }
         /// <summary>
         /// Округление
         /// </summary>
         public static int Round(float aValue) {
-            return (int)Math.Round(aValue);
+            return (int)System.Math.Round(aValue);
         }
         /// <summary>
         /// Округление
         /// </summary>
         public static double Round(double aValue, int aDecimals) {
-            return (double)Math.Round(aValue, aDecimals);
+            return (double)System.Math.Round(aValue, aDecimals);
         }
         /// <summary>
         /// Округление
         /// </summary>
         public static int Round(double aValue) {
-            return (int)Math.Round(aValue);
+            return (int)System.Math.Round(aValue);
         }
         /// <summary>
         /// Округление
         /// </summary>
         public static int Round(decimal aValue) {
-            return (int)Math.Round(aValue);
+            return (int)System.Math.Round(aValue);
         }
         /// <summary>
         /// Округление
@@ -810,12 +810,12 @@ namespace LORVEBEX
             if (aValue == 0) {
                 return (0);
             }
-            double lValue = Math.Abs(aValue);
+            double lValue = System.Math.Abs(aValue);
             // lE is the decimal exponent, so lValue is brought into [1, 10) before the mantissa is
             // snapped up to 1, 2, 5 or 10. For 340, lE = 2 and the mantissa 3.4 becomes 5, giving
             // 500; the sign is put back at the end.
-            double lE = Math.Floor(Math.Log10(lValue));
-            lValue *= Math.Pow(10, -lE);
+            double lE = System.Math.Floor(System.Math.Log10(lValue));
+            lValue *= System.Math.Pow(10, -lE);
             if (lValue <= 1.0) {
                 lValue = 1;
             } else if (lValue <= 2.0) {
@@ -825,7 +825,7 @@ namespace LORVEBEX
             } else {
                 lValue = 10;
             }
-            return Math.Sign(aValue) * lValue * Math.Pow(10, lE);
+            return System.Math.Sign(aValue) * lValue * System.Math.Pow(10, lE);
         }
         /// <summary>
         /// Открывает текст в приложении по умолчанию для программы электронной почты
@@ -944,19 +944,19 @@ namespace LORVEBEX
         /// Округление по меньшему
         /// </summary>
         public static int Floor(float aArgument) {
-            return (int)Math.Floor(aArgument);
+            return (int)System.Math.Floor(aArgument);
         }
         /// <summary>
         /// Округление по большему
         /// </summary>
         public static int Ceiling(float aArgument) {
-            return (int)Math.Ceiling(aArgument);
+            return (int)System.Math.Ceiling(aArgument);
         }
         /// <summary>
         /// Возводит в степень
         /// </summary>
         public static float Power(float aValue, float aPower) {
-            return (float)Math.Pow(aValue, aPower);
+            return (float)System.Math.Pow(aValue, aPower);
         }
         /// <summary>
         /// Очищает списки иконок
@@ -1052,8 +1052,8 @@ namespace LORVEBEX
             // This overload scales by the largest absolute bound on each side and ignores aAncor;
             // zero maps to zero. With values in -50..100 and a range of 0..10, 50 maps to 50 / 100
             // * 10 = 5.
-            double lMaxRV = Math.Max(Math.Abs(aMinValue), Math.Abs(aMaxValue));
-            double lMaxRR = Math.Max(Math.Abs(aMinRange), Math.Abs(aMaxRange));
+            double lMaxRV = System.Math.Max(System.Math.Abs(aMinValue), System.Math.Abs(aMaxValue));
+            double lMaxRR = System.Math.Max(System.Math.Abs(aMinRange), System.Math.Abs(aMaxRange));
             return aValue / lMaxRV * lMaxRR;
         }
         /// <summary>

@@ -175,7 +175,7 @@ namespace LORVEBEX
       {
          // (3, 4, 0) gives 5. The squares are summed as float, the root is taken as double, then
          // narrowed back to float.
-         return (float)Math.Sqrt(X * X + Y * Y + Z * Z);
+         return (float)System.Math.Sqrt(X * X + Y * Y + Z * Z);
       }
 
       /// <summary>
@@ -221,7 +221,7 @@ namespace LORVEBEX
       {
          // Chosen per component, so the result may equal neither input: (1, 5, 0) and (4, 2, 0)
          // give (1, 2, 0).
-         return new Vector3f(Math.Min( a.X, b.X ), Math.Min( a.Y, b.Y ), Math.Min( a.Z, b.Z ));
+         return new Vector3f(System.Math.Min( a.X, b.X ), System.Math.Min( a.Y, b.Y ), System.Math.Min( a.Z, b.Z ));
       }
 
       /// <summary>
@@ -232,7 +232,7 @@ namespace LORVEBEX
       /// <returns></returns>
       public static Vector3f MaxXYZ(Vector3f a, Vector3f b)
       {
-         return new Vector3f(Math.Max( a.X, b.X ), Math.Max( a.Y, b.Y ), Math.Max( a.Z, b.Z ));
+         return new Vector3f(System.Math.Max( a.X, b.X ), System.Math.Max( a.Y, b.Y ), System.Math.Max( a.Z, b.Z ));
       }
 
       #endregion

@@ -67,22 +67,22 @@ namespace LORVEBEX.Actions
         /// </summary>
         public virtual void InvokeActionChangedHandler( TAction aAction )
         {
-            if (LORVEBEX.Tools.CanUpdate(this.PeventUpdate, EPreventUpdate.Text))
+            if (LORVEBEX.Actions.Tools.CanUpdate(this.PeventUpdate, EPreventUpdate.Text))
             {
                 this.mWrappedToolStripItem.Text = aAction.Text;
             }
 
-            if (LORVEBEX.Tools.CanUpdate(this.PeventUpdate, EPreventUpdate.ToolTip))
+            if (LORVEBEX.Actions.Tools.CanUpdate(this.PeventUpdate, EPreventUpdate.ToolTip))
             {
                 this.mWrappedToolStripItem.ToolTipText = aAction.ToolTip;
             }
 
-            if (LORVEBEX.Tools.CanUpdate(this.PeventUpdate, EPreventUpdate.Enabled))
+            if (LORVEBEX.Actions.Tools.CanUpdate(this.PeventUpdate, EPreventUpdate.Enabled))
             {
                 this.mWrappedToolStripItem.Enabled = aAction.Enabled;
             }
 
-            if (LORVEBEX.Tools.CanUpdate(this.PeventUpdate, EPreventUpdate.ImageIndex))
+            if (LORVEBEX.Actions.Tools.CanUpdate(this.PeventUpdate, EPreventUpdate.ImageIndex))
             {
                 this.mWrappedToolStripItem.ImageIndex = aAction.ImageIndex;
 
@@ -100,18 +100,18 @@ namespace LORVEBEX.Actions
 
             // CheckState is written only for menu items and buttons, the two item types handled
             // here; other items ignore Checked.
-            if (this.mWrappedToolStripItem is ToolStripMenuItem && LORVEBEX.Tools.CanUpdate(this.PeventUpdate, EPreventUpdate.Checked))
+            if (this.mWrappedToolStripItem is ToolStripMenuItem && LORVEBEX.Actions.Tools.CanUpdate(this.PeventUpdate, EPreventUpdate.Checked))
             {
                 (this.mWrappedToolStripItem as ToolStripMenuItem).CheckState = (aAction.Checked) ?
                     CheckState.Checked : CheckState.Unchecked;
             }
-            else if (this.mWrappedToolStripItem is ToolStripButton && LORVEBEX.Tools.CanUpdate(this.PeventUpdate, EPreventUpdate.Checked))
+            else if (this.mWrappedToolStripItem is ToolStripButton && LORVEBEX.Actions.Tools.CanUpdate(this.PeventUpdate, EPreventUpdate.Checked))
             {
                 (this.mWrappedToolStripItem as ToolStripButton).CheckState = (aAction.Checked) ?
                     CheckState.Checked : CheckState.Unchecked;
             }
 
-            if (LORVEBEX.Tools.CanUpdate(this.PeventUpdate, EPreventUpdate.Visible))
+            if (LORVEBEX.Actions.Tools.CanUpdate(this.PeventUpdate, EPreventUpdate.Visible))
             {
                 this.mWrappedToolStripItem.Visible = aAction.Visible;
             }

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using Microsoft.Win32;
 using System.Windows.Forms;
 using LORVEBEX.Types;
-using LORVEBEX.Migrations;
 
 namespace LORVEBEX.Classes
 {

@@ -21,9 +21,9 @@ namespace LORVEBEX.Classes
 		protected override void CheckItemType(Type aType) // override
 		{
 			if (aType == null)
-				Classes.Tools.RaiseException("TVxCollection.CheckItemType: Invalid type: [nil]");
-			if (!Classes.Tools.InheritsFrom(aType, this.ItemType))
-				Classes.Tools.RaiseException("TVxCollection.CheckItemType: Invalid type: [" + aType.FullName + "]");
+				Tools.RaiseException("TVxCollection.CheckItemType: Invalid type: [nil]");
+			if (!Tools.InheritsFrom(aType, this.ItemType))
+				Tools.RaiseException("TVxCollection.CheckItemType: Invalid type: [" + aType.FullName + "]");
 		}
 	}
 }

@@ -13,6 +13,11 @@ namespace LORVEBEX.Net
     Http = 2
 
   }
+  public interface IClientManager
+  {
+    void StartupClient(string aUsername, byte[] aPassword, string aHost, ushort aPort, EProtocol aProtocol, bool aEnsureSecurity);
+  }
+
   public interface IClientChannel
   {
     string Username { set; get; } 

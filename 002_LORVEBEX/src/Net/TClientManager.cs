@@ -61,7 +61,7 @@ namespace LORVEBEX.Net
 				}
 				catch (Exception vExp)
 				{
-					Tools.ShowErrorDialog(vExp);
+					LORVEBEX.Tools.ShowErrorDialog(vExp);
 				}
 			}
 			return false;

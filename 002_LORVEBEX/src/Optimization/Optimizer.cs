@@ -1,6 +1,4 @@
 using LORVEBEX.Classes;
-using LORVEBEX.Controller;
-using LORVEBEX.Descriptor;
 using LORVEBEX.Optimization;
 
 namespace LORVEBEX.Optimization

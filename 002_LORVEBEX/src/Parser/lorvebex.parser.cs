@@ -46,7 +46,7 @@ namespace LORVEBEX.Parser
 			mMessage = "TVxParser: '" + mMessage + "' [" + aMessage + "]" + Constants.CrLf;
 			// The length is Size - Position - 1 capped at 40 and floored at 0, so at the last
 			// character or past the end the excerpt is empty instead of running past Data.
-			mMessage += Data.Substring(Position, Tools.GetInbound(Math.Min(40, Size - Position - 1), 0));
+			mMessage += Data.Substring(Position, Tools.GetInbound(System.Math.Min(40, Size - Position - 1), 0));
 			Tools.RaiseException(mMessage);
 		}
 

@@ -119,4 +119,63 @@ namespace LORVEBEX.Types
   , Continue          = 0x0008
   , PauseAndContinue  = 0x000C
   }
+
+  /// <summary>
+  /// A range of positions from SP to EP, EP included; it is empty when EP lies before SP.
+  /// </summary>
+  public struct Section
+  {
+    public int SP;
+    public int EP;
+
+    public Section(int aSP, int aEP)
+    {
+      SP = aSP;
+      EP = aEP;
+    }
+
+    public int Size { get { return EP - SP; } }
+    public bool IsEmpty { get { return EP < SP; } }
+
+    public void Sort()
+    {
+      if (EP < SP) { int lSP = SP; SP = EP; EP = lSP; }
+    }
+
+    public void Inflate(int aValue)
+    {
+      SP -= aValue;
+      EP += aValue;
+    }
+  }
+
+  /// <summary>
+  /// The Win32 RECT layout.
+  /// </summary>
+  [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential)]
+  public struct Rectangle
+  {
+    public int Left;
+    public int Top;
+    public int Right;
+    public int Bottom;
+
+    public void Assign(System.Drawing.Rectangle aRectangle)
+    {
+      Left = aRectangle.Left;
+      Top = aRectangle.Top;
+      Right = aRectangle.Right;
+      Bottom = aRectangle.Bottom;
+    }
+  }
+
+  public class TLogInfoEventArgument : EventArgs
+  {
+    public string Message;
+
+    public TLogInfoEventArgument(string aMessage)
+    {
+      Message = aMessage;
+    }
+  }
 }

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace LORVEBEX.Collections
+{
+  /// <summary>
+  /// A list of strings.
+  /// </summary>
+  public class TStringList : List<string>
+  {
+  }
+}
