@@ -198,13 +198,17 @@ namespace LORVEBEX
 			}
 			return result;
 		}
+		/// <summary>
+		/// DD, MM, MMMM, YY and YYYY are the day, month, month name (of the current culture) and
+		/// year fields; other characters are kept.
+		/// </summary>
 		public static string FormatDateTime(string aFormat, DateTime aDateTime)
 		{
-			return "";
+			return aDateTime.ToString(aFormat.Replace('D', 'd').Replace('Y', 'y'));
 		}
 		public static int MonthOf(DateTime aDateTime)
 		{
-			return 1;
+			return aDateTime.Month;
 		}
 		public static int MonthIndexOf(DateTime aDateTime)
 		{

@@ -241,6 +241,11 @@ namespace LORVEBEX
 		{
 			if ((aToType == null) || (aValue == null))
 				return false;
+			if (aToType.IsInstanceOfType(aValue))
+			{
+				aResult = aValue;
+				return true;
+			}
 			TypeConverter LTypeConverter;
 			LTypeConverter = TypeDescriptor.GetConverter(aToType);
 			if (!LTypeConverter.CanConvertFrom(aValue.GetType()))
@@ -262,6 +267,11 @@ namespace LORVEBEX
 		{
 			if ((aPropInfo == null) || (aInstance == null))
 				return false;
+			if (aPropInfo.PropertyType.IsInstanceOfType(aValue))
+			{
+				aPropInfo.SetValue(aInstance, aValue, null);
+				return true;
+			}
 			TypeConverter LTypeConverter = TypeDescriptor.GetConverter(aPropInfo.PropertyType);
 			if (!LTypeConverter.CanConvertFrom(aValue.GetType()))
 				return false;

@@ -8,6 +8,7 @@ using LORVEBEX.Types;
 namespace LORVEBEX.Classes
 {
   /// <summary>TMarshalByRefObject</summary>
+  [Serializable]
   public class TMarshalByRefObject : System.MarshalByRefObject
   {
     /// <summary>

@@ -6,6 +6,7 @@ namespace LORVEBEX.Classes
     /// <summary>
     /// 
     /// </summary>
+    [Serializable]
     public class TParameter : TObject
     {                
         private object FValue;
@@ -27,9 +28,8 @@ namespace LORVEBEX.Classes
         {
             // Splits at the first splitter; e.g. "a=b=c" gives name "a" and value "b=c".
             int FIndex = aSource.IndexOf(aSplitter);
-            // Greater than zero, so a leading splitter such as "=x" is kept whole as the name with
-            // an empty value.
-            if (FIndex > 0)
+            // A leading splitter such as "=x" gives an empty name with the value "x".
+            if (FIndex >= 0)
             {
                 Name = aSource.Substring(0, FIndex);
                 Value = aSource.Substring(FIndex + aSplitter.Length);
@@ -83,6 +83,7 @@ namespace LORVEBEX.Classes
     /// <summary>
     /// 
     /// </summary>
+    [Serializable]
     public class TParameters : TCollection
     {
         #region Constructors&Destructors

@@ -294,7 +294,7 @@ namespace LORVEBEX.Classes {
 		}
 
 		object ICollection.Add(System.Type aType) {
-			return this.Add((object)aType);
+			return this.AddByType(aType);
 		}
 
 		/// <summary>
@@ -662,7 +662,7 @@ namespace LORVEBEX.Classes {
 					// For an interface, any item implementing it matches. For a class, only the
 					// exact type matches, not subclasses.
 					if (lInstance.GetType().IsClass && aClass.IsInterface) { // Interface support
-						if (lInstance.GetType().GetInterfaceMap(aClass).TargetType != null) return i;
+						if (aClass.IsAssignableFrom(lInstance.GetType())) return i;
 					} else
                   if (lInstance.GetType().Equals(aClass)) return i;
 				}

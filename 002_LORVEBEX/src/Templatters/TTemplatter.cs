@@ -18,6 +18,7 @@ namespace LORVEBEX.Templatters
         #region protected property Parser
 
         private LORVEBEX.Parser.TParser mParser;
+        private int mCount;
         protected LORVEBEX.Parser.TParser Parser {
             get { return mParser; }
         }
@@ -125,6 +126,7 @@ namespace LORVEBEX.Templatters
             if (lResult) {
                 // Each item is rendered with its zero-based index, so ITEMNO shows index + 1. The
                 // per-item results are ignored.
+                lTemplatter.mCount = lTCollection.Count;
                 for (lIndex = 0; lIndex < lTCollection.Count; lIndex++) {
                     lTemplatter.Process(lTCollection[lIndex], aFormat, lBuilder, lIndex);
                 }
@@ -145,13 +147,21 @@ namespace LORVEBEX.Templatters
             if (aInstance == null) {
                 return false;
             }
-            // A real property takes priority over the ITEMNO name. ITEMNO resolves only inside a
+            // A real property takes priority over the service names, which resolve only inside a
             // collection pass, where aIndex >= 0.
             if (TypInfo.IsPropExists(aInstance, aName, true)) {
                 return TypInfo.GetValueProp(aInstance, aName, ref aValue, true);
             }
             if (aIndex >= 0 && aName.Equals(TTemplatter.ItemNoName)) {
                 aValue = (aIndex + 1).ToString();
+                return true;
+            }
+            if (aIndex >= 0 && aName.Equals(TTemplatter.ItemIndexName)) {
+                aValue = aIndex.ToString();
+                return true;
+            }
+            if (aIndex >= 0 && aName.Equals(TTemplatter.ItemCountName)) {
+                aValue = mCount.ToString();
                 return true;
             }
             //нет такого свойства
