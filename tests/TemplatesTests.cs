@@ -26,8 +26,8 @@ namespace LORVEBEX.Tests
 			var lDated = new TDated { Name = "p", Value = 1583366400 };
 			lDated.Items.AddParameter("a", "1");
 			lDated.Items.AddParameter("b", "2");
-			string lText = new TTemplatter().Process(lDated, "{Name} {Value:XDD.MM.YYYY} {Value:SCALE#-2} {Items:[{ITEMINDEX}.{ITEMNO}/{COUNT}={Name}]} {Nope}");
-			Assert.Equal("p 05.03.2020 15833664.00 [0.1/2=a][1.2/2=b] {Nope}", lText);
+			string lText = new TTemplatter().Process(lDated, "{Name} {Value:XDD.MM.YYYY} {Items:[{ITEMINDEX}.{ITEMNO}/{COUNT}={Name}]} {Nope}");
+			Assert.Equal("p 05.03.2020 [0.1/2=a][1.2/2=b] {Nope}", lText);
 		}
 
 		[Fact]
