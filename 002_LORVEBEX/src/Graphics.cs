@@ -89,7 +89,7 @@ namespace LORVEBEX
 
 		public static Color RGBToColor(int aColor)
 		{
-			return Color.FromArgb(RGBToARGB(aColor));
+			return Color.FromArgb(255, Color.FromArgb(RGBToARGB(aColor)));
 		}
 
 		public static Point Mirror(Point aPivotPoint, EMirrors aMirrors, Point aSource)
@@ -139,19 +139,19 @@ namespace LORVEBEX
 			{
 				if (aAngle == EAngles.A180)
 				{
-					aSource.X = 2 * aPivotPoint.X - (aSource.X - aSource.Width + 1);
-					aSource.Y = 2 * aPivotPoint.Y - (aSource.Y - aSource.Height + 1);
+					aSource.X = 2 * aPivotPoint.X - (aSource.X + aSource.Width - 1);
+					aSource.Y = 2 * aPivotPoint.Y - (aSource.Y + aSource.Height - 1);
 				}
 				else if (aAngle == EAngles.A90)
 				{
 					// A quarter turn swaps width and height, and the sign of one of them flips. As
 					// a result the rectangle can have a negative size, which the routing code
 					// handles with Math.Abs.
-					aSource = new Rectangle((aSource.Y - aPivotPoint.Y) + aPivotPoint.X, (-(aSource.X - aPivotPoint.X) + aPivotPoint.Y), -aSource.Height, aSource.Width);
+					aSource = new Rectangle((aSource.Y - aPivotPoint.Y) + aPivotPoint.X, (-(aSource.X - aPivotPoint.X) + aPivotPoint.Y), aSource.Height, -aSource.Width);
 				}
 				else if (aAngle == EAngles.A270)
 				{
-					aSource = new Rectangle(-(aSource.Y - aPivotPoint.Y) + aPivotPoint.X, ((aSource.X - aPivotPoint.X) + aPivotPoint.Y), aSource.Height, -aSource.Width);
+					aSource = new Rectangle(-(aSource.Y - aPivotPoint.Y) + aPivotPoint.X, ((aSource.X - aPivotPoint.X) + aPivotPoint.Y), -aSource.Height, aSource.Width);
 				}
 			}
 			return aSource;
@@ -889,7 +889,7 @@ namespace LORVEBEX
 			if (aLeaveAngle == EAngles.A90 && aEntryAngle == EAngles.A270) { return GetRoutePoints(aSpace, aLeaveRectangle, aLeavePoint, aEntryRectangle, aEntryPoint, aEntryAngle); }
 			int i;
 			bool lMirror = false;
-			// The leave angle is turned into the rotation that brings the leave side into the
+			// The leave angle is turned into the clockwise turn that brings the leave side into the
 			// position the private router expects. Adding 3240 * 4 * 100 keeps that value inside
 			// the enum's range when the subtraction goes below zero.
 			EAngles lAngle = (EAngles)(3240 * 100 - (int)aLeaveAngle);
@@ -899,7 +899,7 @@ namespace LORVEBEX
 			aEntryAngle = (EAngles)((int)aEntryAngle + (int)lAngle);
 			if ((int)aEntryAngle < 0) { aEntryAngle = (EAngles)(3240 * 4 * 100 + (int)aEntryAngle); }
 			else if ((int)aEntryAngle > 3 * 3240 * 100) { aEntryAngle = (EAngles)((int)aEntryAngle - 3240 * 4 * 100); }
-			// The private router has no case for an entry at A180. Such a route is mirrored on X
+			// The private router has no case for an entry at A180. Such a route is mirrored on Y
 			// around the leave point, so it becomes an A0 entry, and is mirrored back afterwards.
 			if (aEntryAngle == EAngles.A180)
 			{
@@ -910,27 +910,29 @@ namespace LORVEBEX
 			// it stays fixed under both the rotation and the mirror.
 			if (lAngle != EAngles.A0)
 			{
+				// Rotate turns counter-clockwise, so the clockwise turn is a full turn minus lAngle.
+				lAngle = (EAngles)(3240 * 4 * 100 - (int)lAngle);
 				aLeaveRectangle = Graphics.Rotate(aLeavePoint, lAngle, aLeaveRectangle);
 				aEntryRectangle = Graphics.Rotate(aLeavePoint, lAngle, aEntryRectangle);
 				aEntryPoint = Graphics.Rotate(aLeavePoint, lAngle, aEntryPoint);
 			}
 			if (lMirror)
 			{
-				aLeaveRectangle = Graphics.Mirror(aLeavePoint, EMirrors.X, aLeaveRectangle);
-				aEntryRectangle = Graphics.Mirror(aLeavePoint, EMirrors.X, aEntryRectangle);
-				aEntryPoint = Graphics.Mirror(aLeavePoint, EMirrors.X, aEntryPoint);
+				aLeaveRectangle = Graphics.Mirror(aLeavePoint, EMirrors.Y, aLeaveRectangle);
+				aEntryRectangle = Graphics.Mirror(aLeavePoint, EMirrors.Y, aEntryRectangle);
+				aEntryPoint = Graphics.Mirror(aLeavePoint, EMirrors.Y, aEntryPoint);
 			}
 			Point[] lResult = GetRoutePoints(aSpace, aLeaveRectangle, aLeavePoint, aEntryRectangle, aEntryPoint, aEntryAngle);
 			// The result is undone in reverse order, mirror first and then rotation. Swapping
 			// these two steps would place the bends on the wrong side whenever both were applied.
 			if (lMirror)
 			{
-				for (i = 0; i < lResult.Length; i++) { lResult[i] = Graphics.Mirror(aLeavePoint, EMirrors.X, lResult[i]); }
+				for (i = 0; i < lResult.Length; i++) { lResult[i] = Graphics.Mirror(aLeavePoint, EMirrors.Y, lResult[i]); }
 			}
 			if (lAngle != EAngles.A0)
 			{
-				// This is the inverse rotation, a full turn minus lAngle. Rotating by it returns
-				// each point to the caller's coordinates.
+				// This is the inverse rotation, a full turn minus the forward one. Rotating by it
+				// returns each point to the caller's coordinates.
 				lAngle = (EAngles)(3240 * 4 * 100 - (int)lAngle);
 				for (i = 0; i < lResult.Length; i++) { lResult[i] = Graphics.Rotate(aLeavePoint, lAngle, lResult[i]); }
 			}
