@@ -650,7 +650,7 @@ namespace LORVEBEX
 
 				Export("ProductName",		Name, ref vResult);
 				if (MajorVersion != 0 || MinorVersion != 0) {
-					Export("ProductVersion", MajorVersion.ToString() + "." + (MinorVersion == uint.MaxValue ? "x" : MinorVersion.ToString()), ref vResult);
+					Export("ProductVersion", MajorVersion.ToString() + "." + (MinorVersion == 99 ? "x" : MinorVersion.ToString()), ref vResult);
 				}
 				Export("ProductEdition",	Edition.ToString(), ref vResult);
 				Export("SerialNumber",		SerialNumber, ref vResult);

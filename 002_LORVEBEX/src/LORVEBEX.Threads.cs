@@ -306,7 +306,7 @@ namespace LORVEBEX
 
           // This loop keeps a paused worker waiting until Wakeup pulses it once, Continue clears
           // the pause, or Finish cancels. An unpaused worker passes through it once, so it waits
-          // at most WakeupTime before the next run.
+          // at most WakeupTime before the next run. A WakeupTime of 0 waits for the signal alone.
           do
           {
             DoChanging();
@@ -317,7 +317,7 @@ namespace LORVEBEX
             {
               DoChanged();
               DoChanging();
-              Sleep(WakeupTime);
+              Sleep(WakeupTime == 0 ? Timeout.Infinite : WakeupTime);
             }
             finally
             {
