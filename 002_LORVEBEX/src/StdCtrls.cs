@@ -600,10 +600,13 @@ namespace LORVEBEX
             // index out of range.
             if (aLine > aTextBoxBase.Lines.Length) return false;
             
-            // Each line adds one for its separator; e.g. lines "ab","cde" put line 1 at offset 3.
-            // Text with two-character line breaks would offset by more than this.
+            // Each line adds its separator, one character or a CR LF pair; e.g. lines "ab","cde"
+            // put line 1 at offset 3, or at 4 after a CR LF.
             for (Index = 0; Index < aLine; Index++)
+            {
                 Start = Start + aTextBoxBase.Lines[Index].Length + 1;
+                if (String.CompareOrdinal(aTextBoxBase.Text, Start - 1, "\r\n", 0, 2) == 0) Start++;
+            }
 
             // Rejects positions past the end of the text without selecting anything.
             if (Start + aColumn > aTextBoxBase.TextLength) return false;            

@@ -7,7 +7,7 @@ namespace LORVEBEX.Mail
 	public class TSmtpClient
 	{
 		private string mHost = string.Empty;
-		private int mPort = 21;
+		private int mPort = 25;
 		private bool mSSL;
 		private SmtpDeliveryMethod mDeliveryMethod = SmtpDeliveryMethod.SpecifiedPickupDirectory;
 		private string mPickupLocation = string.Empty;
