@@ -534,7 +534,7 @@ namespace LORVEBEX
                break;
              }
             int j;
-            Boolean IsSequence = false;
+            Boolean IsSequence = true;
             for (j = 1; Index + j < aSource.Length && j < aValue.Length; j++)
              {
                IsSequence = aSource[Index + j] == aValue[j];
@@ -543,7 +543,7 @@ namespace LORVEBEX
                   break;
                 }
              }
-            if (IsSequence)
+            if (IsSequence && j == aValue.Length)
              {
                return Index;
              }

@@ -183,9 +183,9 @@ public static class Files {
 
 	public static string GetExtension(string aFileName) {
 		string result = Path.GetExtension(aFileName);
-		// A bare "." is passed through as is; only longer extensions lose the leading dot, e.g.
-		// ".txt" becomes "txt".
-		if (!Strings.Like(result, ".")) return result;
+		// A name with no extension gives ""; otherwise the leading dot is dropped, e.g. ".txt"
+		// becomes "txt".
+		if (!result.StartsWith(".")) return result;
 		return result.Substring(1);
 	}//GetExtension
 
@@ -239,10 +239,13 @@ public static class Files {
 			if (readChar < 0) break;
 			c = (char)readChar;
 			result.Append(c);
-			// A mismatch resets to 0 without checking the current char against the first target
-			// char, so overlapping prefixes can miss a match.
+			// A mismatch falls back to the longest start of aToFind that ends the text read, so
+			// overlapping prefixes still match.
 			if (c.Equals(aToFind[matchIndex])) { matchIndex++; }
-			else { matchIndex = 0; }
+			else {
+				string lTail = new string(aToFind, 0, matchIndex) + c;
+				for (matchIndex = lTail.Length - 1; matchIndex > 0 && !lTail.EndsWith(new string(aToFind, 0, matchIndex), StringComparison.Ordinal); matchIndex--) { }
+			}
 		} while (matchIndex < aToFind.Length);
 		if (matchIndex >= aToFind.Length) result.Length = result.Length - aToFind.Length;
 		aResult = result.ToString();

@@ -512,7 +512,7 @@ namespace LORVEBEX
 				return false;
 			}
 			// Find aFinish
-			int vFinish = aSource.IndexOf(aFinish, vStart);
+			int vFinish = aSource.IndexOf(aFinish, vStart + aStart.Length);
 			if ((vFinish < 0) || ((vFinish + aFinish.Length - 1) > aIn.EP))
 			{
 				return false;
@@ -558,6 +558,7 @@ namespace LORVEBEX
 					aSection.EP += 1;
 				}
 			}
+			aSection.EP -= 1;
 			return true;
 		}
 
@@ -622,7 +623,7 @@ namespace LORVEBEX
 
 		public static string ToHexString(byte aSource)
 		{
-			return ToHexString(BitConverter.GetBytes((Int16)aSource));
+			return ToHexString(new byte[] { aSource });
 		}
 
 		public static string ToHexString(Int32 aSource)

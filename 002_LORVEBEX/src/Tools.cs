@@ -1060,7 +1060,7 @@ namespace LORVEBEX
         /// Scales a number from a minimum and maximum values to a minimum and maximum range
         /// </summary>
         public static float Scale(float aValue, double aMinValue, double aMaxValue, double aMinRange, double aMaxRange, double aAncor) {
-            return (float)Scale(aValue, aMinValue, aMaxValue, aMinRange, aMaxRange, aAncor);
+            return (float)Scale((double)aValue, aMinValue, aMaxValue, aMinRange, aMaxRange, aAncor);
         }
         /// <summary>
         /// Scales a number from a minimum and maximum values to a minimum and maximum range
@@ -1075,7 +1075,7 @@ namespace LORVEBEX
         /// Scales a number from a minimum and maximum values to a minimum and maximum range
         /// </summary>
         public static float Scale(float aValue, double aMinValue, double aMaxValue, double aMinRange, double aMaxRange) {
-            return (float)Scale(aValue, aMinValue, aMaxValue, aMinRange, aMaxRange);
+            return (float)Scale((double)aValue, aMinValue, aMaxValue, aMinRange, aMaxRange);
         }
         /// <summary>
         /// Marshals a guid to a string for serialization/deserialization.

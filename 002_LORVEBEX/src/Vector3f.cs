@@ -596,7 +596,7 @@ namespace LORVEBEX
       /// <returns></returns>
       public static int Orientation(Vector3f a, Vector3f b, Vector3f c)
       {
-          float r = CrossProduct(b - a, b - c).GetMagnitude();
+          float r = CrossProduct(b - a, b - c).Z;
 
           if (r > 0.0f) return 1;
           if (r < 0.0f) return -1;
