@@ -101,19 +101,6 @@ namespace LORVEBEX.Net
 
 			aServerChannel = (IServerChannel)Activator.GetObject(typeof(IServerChannel), Tools.GetFullUrl(aProtocol, aHost, aPort) + "/" + typeof
 			(IServerChannel).Name);
-
-			vProps.Add("secure", true);
-			vProps.Add("tokenImpersonationLevel", "Impersonation");
-			vProps.Add("connectionTimeout", 30000);
-			vProps.Add("port", 0);
-			BinaryServerFormatterSinkProvider vBinaryServerFormatter2 = new BinaryServerFormatterSinkProvider();
-			vBinaryServerFormatter2.TypeFilterLevel = System.Runtime.Serialization.Formatters.TypeFilterLevel.Full;
-			mChannel = new TcpChannel(vProps, null, vBinaryServerFormatter2);
-
-			ChannelServices.RegisterChannel(mChannel, aEnsureSecurity);
-			aServerChannel = (IServerChannel)Activator.GetObject(typeof(IServerChannel), Tools.GetFullUrl(aProtocol, aHost, aPort) + "/" + typeof
-			(IServerChannel).Name);
-
 		}
 
 		public void CleanupClient()
