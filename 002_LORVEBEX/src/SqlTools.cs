@@ -283,7 +283,7 @@ namespace LORVEBEX
 					SqlTools.mConnectionDescriptor = SqlTools.ConnectionDescriptors.GetDefault();
 					// A default descriptor with an empty connection string counts as not
 					// configured.
-					if (SqlTools.mConnectionDescriptor != null && string.IsNullOrEmpty(SqlTools.mConnectionDescriptor.ConnectionStringWithoutProvider))
+					if (SqlTools.mConnectionDescriptor != null && string.IsNullOrEmpty(SqlTools.mConnectionDescriptor.ConnectionString))
 					{
 						SqlTools.mConnectionDescriptor = null;
 					}
