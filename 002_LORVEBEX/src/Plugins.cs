@@ -109,12 +109,12 @@ namespace LORVEBEX
 			{
 				get
 				{
-					if (this.mAssembly == null)
+					if (this.Assembly == null)
 						return null;
 					if (this.mExportableTypes == null)
 					{
 						this.mExportableTypes = new TTypes();
-						foreach (Type _ClassType in this.mAssembly.GetTypes())
+						foreach (Type _ClassType in this.Assembly.GetTypes())
 							if (_ClassType.IsClass && _ClassType.IsPublic && _ClassType.IsDefined(typeof(LORVEBEX.ExportableAttribute), true))
 								this.mExportableTypes.Add(_ClassType);
 					}
