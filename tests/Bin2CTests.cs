@@ -9,7 +9,7 @@ namespace LORVEBEX.Tests
 	{
 		static string Run(string aArguments, string aWorkingDirectory)
 		{
-			string lExe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FENREZA.Bin2C.exe");
+			string lExe = Path.Combine(Path.GetDirectoryName(typeof(Bin2CTests).Assembly.Location), "FENREZA.Bin2C.exe");
 			var lInfo = new ProcessStartInfo("mono", "\"" + lExe + "\" " + aArguments)
 			{
 				UseShellExecute = false,

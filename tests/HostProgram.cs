@@ -31,7 +31,7 @@ namespace LORVEBEX.Tests
 		public static string Run(string aDir, string aSource, params string[] aFiles)
 		{
 			foreach (string lFile in aFiles)
-				File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, lFile), Path.Combine(aDir, lFile), true);
+				File.Copy(Path.Combine(Path.GetDirectoryName(typeof(Bin2CTests).Assembly.Location), lFile), Path.Combine(aDir, lFile), true);
 			Compile(aSource, Path.Combine(aDir, "host.exe"));
 			var lInfo = new ProcessStartInfo("mono", "\"" + Path.Combine(aDir, "host.exe") + "\"") { UseShellExecute = false, RedirectStandardOutput = true, WorkingDirectory = aDir };
 			lInfo.EnvironmentVariables["MONO_IOMAP"] = "all";

@@ -72,7 +72,7 @@ namespace LORVEBEX
 			if (_Type != null)
 				return _Type;
 			// -----------------
-			_Type = (Assembly.GetEntryAssembly() ?? Assembly.GetExecutingAssembly()).GetType(_TypeShortName);
+			_Type = Assembly.GetEntryAssembly().GetType(_TypeShortName);
 			if (_Type != null)
 				return DoCash(_Type);
 			// -----------------
@@ -83,7 +83,7 @@ namespace LORVEBEX
 			string _s = _TypeShortName.Replace('+', '.');
 			string[] _Names = _s.Split('.');
 			Assembly[] _Assemblies = AppDomain.CurrentDomain.GetAssemblies();
-			AssemblyName[] _AssemblyNames = (Assembly.GetEntryAssembly() ?? Assembly.GetExecutingAssembly()).GetReferencedAssemblies();
+			AssemblyName[] _AssemblyNames = Assembly.GetEntryAssembly().GetReferencedAssemblies();
 			int i, j, k;
 			for (j = 0; j < _Names.Length - 1; j++)
 			{
