@@ -140,8 +140,9 @@ namespace LORVEBEX.Optimization
 			{
 				int[][] mNextPopulation = new int[cnPopulationSize][];
 				double[] mNextFitnesses = new double[cnPopulationSize];
-				mNextPopulation[0] = mPopulation[GetBest(mFitnesses)];
-				mNextFitnesses[0] = mFitnesses[GetBest(mFitnesses)];
+				int mBest = GetBest(mFitnesses);
+				mNextPopulation[0] = mPopulation[mBest];
+				mNextFitnesses[0] = mFitnesses[mBest];
 				for (mIndex = 1; mIndex < cnPopulationSize; mIndex++)
 				{
 					int[] mFather = Select(mPopulation, mFitnesses);
