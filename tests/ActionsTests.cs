@@ -16,6 +16,8 @@ namespace LORVEBEX.Tests
 			lManager.RegisterAction(lAction);
 			Guid lProcessed = Guid.Empty;
 			lManager.OnProcessAction += (aSender, aActionID, aArguments) => { lProcessed = aActionID; return true; };
+			lManager.OnProcessAction += (aSender, aActionID, aArguments) => false;
+			Assert.True(lManager.ProcessAction(null, lID, null));
 			using (Form lForm = new Form())
 			{
 				ToolStripMenuItem lItem = lManager.CreateToolStripMenuItem(lID);

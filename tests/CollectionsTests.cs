@@ -71,6 +71,11 @@ namespace LORVEBEX.Tests
 
 			var lBag = new TPropertyBag { Owner = lList };
 			Assert.Same(lList, ((TPropertyBag)lBag.Clone()).Owner);
+
+			lList.Modified = false;
+			var lListCopy = new TParameters();
+			lListCopy.Assign(lList);
+			Assert.False(lListCopy.Modified);
 		}
 
 		[Fact]

@@ -32,6 +32,7 @@ namespace LORVEBEX.Tests
 			Files.StreamToFile(Files.StrToStream("abc"), lBin);
 			Assert.Equal("abc", Files.StreamToStr(Files.FileToStream(lBin)));
 			using (TStream lStream = new TStream())
+			using (new FileStream(lBin, FileMode.Open, FileAccess.Read, FileShare.Read))
 			{
 				lStream.Load(lBin, 1, 1);
 				Assert.Equal(new byte[] { (byte)'b' }, lStream.ToArray());

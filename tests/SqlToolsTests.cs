@@ -36,6 +36,8 @@ namespace LORVEBEX.Tests
 			Assert.False(SqlTools.CanConnectToSQL);
 			Assert.IsType<SqlTools.TDbException>(SqlTools.OpenSqlConnection());
 			Assert.Throws<SqlTools.TDbException>(() => SqlTools.CreateSqlConnection());
+			lDescriptors[0].LoadDefaultProperties("SQLEXPRESS");
+			Assert.EndsWith("Data Source=" + System.Windows.Forms.SystemInformation.ComputerName + "\\SQLEXPRESS", lDescriptors[0].ConnectionString);
 			lDescriptors.Clear();
 			SqlTools.ConnectionDescriptor = null;
 		}

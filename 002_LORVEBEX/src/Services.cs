@@ -39,7 +39,9 @@ namespace LORVEBEX
 				for (int i = 0; i < this.Count; i++)
 				{
 					BackgroundWorker _BackgroundWorker = this[i] as BackgroundWorker;
-					if (_BackgroundWorker != null)
+					if (this[i] is LORVEBEX.Threads.TBackgroundThread)
+						(this[i] as IThread).Finish();
+					else if (_BackgroundWorker != null)
 						_BackgroundWorker.CancelAsync();
 				}
 			}

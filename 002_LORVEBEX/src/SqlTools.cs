@@ -118,11 +118,13 @@ namespace LORVEBEX
 					return SqlTools.ExcludeProviderParameter(this.ConnectionString);
 				}
 			}
-			public new void LoadDefaultProperties(string aHostName, string aServerName)
+			public void LoadDefaultProperties(string aHostName, string aServerName)
 			{
+				this.ConnectionString = string.Format("Provider=SQLOLEDB;Integrated Security=SSPI;Persist Security Info=False;Data Source={0}\\{1}", aHostName, aServerName);
 			}
 			public void LoadDefaultProperties(string aServerName)
 			{
+				this.LoadDefaultProperties(SystemInformation.ComputerName, aServerName);
 			}
 			public void LoadDefaultProperties()
 			{

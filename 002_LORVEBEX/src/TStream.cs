@@ -9,7 +9,7 @@ namespace LORVEBEX
 	{
 		public void Load(string aFileName, long aIndex, long aCount)
 		{
-			using (FileStream fileStream = new FileStream(aFileName, FileMode.Open))
+			using (FileStream fileStream = new FileStream(aFileName, FileMode.Open, FileAccess.Read, FileShare.Read))
 			{
 				// Reads at most what is left after aIndex, limited to between 0 and the file
 				// length. For a 100-byte file with aIndex 40 and aCount 1000, 60 bytes are read.

@@ -65,7 +65,12 @@ namespace LORVEBEX.Actions
 			{
 				return false;
 			}
-			return OnProcessAction(aSender, aActionID, aActionArguments);
+			bool vProcessed = false;
+			foreach (ActionsDelegate vHandler in OnProcessAction.GetInvocationList())
+			{
+				if (vHandler(aSender, aActionID, aActionArguments)) vProcessed = true;
+			}
+			return vProcessed;
 		}
 
 		#endregion

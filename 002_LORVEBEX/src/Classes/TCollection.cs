@@ -317,7 +317,6 @@ namespace LORVEBEX.Classes {
 				throw new ArgumentException();
 			}
 			this.ItemType = lSource.ItemType;
-			this.Modified = lSource.Modified;
 			// Existing items are removed first, each firing OnDeleting and DestroyObject. The
 			// copies are new instances of each source item's runtime type, so no item reference is
 			// shared with the source.
@@ -333,6 +332,7 @@ namespace LORVEBEX.Classes {
 				lIAssigned.Assign(lSource[i]);
 				this.Add(lInstance);
 			}
+			this.Modified = lSource.Modified;
 		}
 
 		/// <summary>
