@@ -25,12 +25,16 @@ namespace LORVEBEX.Tests
 			Assert.Equal(Color.FromArgb(191, 191, 191), Graphics.GetGradient(Color.Black, Color.White, 3, 4));
 			Assert.Equal(Color.FromArgb(255, 0x12, 0x34, 0x56).ToArgb(), Graphics.RGBToColor(0x563412).ToArgb());
 
-			using (var lBitmap = new Bitmap(4, 3, PixelFormat.Format24bppRgb))
+			using (var lBitmap = new Bitmap(5, 3, PixelFormat.Format24bppRgb))
 			{
-				Graphics.SetImageData(lBitmap, 1, 1, new byte[] { 1, 2, 3, 4, 5, 6 }, 2, 1);
-				Assert.Equal(new byte[] { 0, 0, 0, 1, 2, 3, 4, 5, 6 }, Graphics.GetImageData(lBitmap, 0, 1, 3, 1));
-				Assert.Equal(Color.FromArgb(3, 2, 1).ToArgb(), lBitmap.GetPixel(1, 1).ToArgb());
+				Graphics.SetImageData(lBitmap, 3, 2, new byte[] { 1, 2, 3, 4, 5, 6 }, 2, 1);
+				Assert.Equal(new byte[] { 0, 0, 0, 1, 2, 3, 4, 5, 6 }, Graphics.GetImageData(lBitmap, 2, 2, 3, 1));
+				Assert.Equal(Color.FromArgb(3, 2, 1).ToArgb(), lBitmap.GetPixel(3, 2).ToArgb());
 			}
+			byte[] lRows = new byte[16 * 3];
+			lRows[16 * 2 + 3 * 3] = 7;
+			Assert.Equal(49, Graphics.GetLeastSquareImageData(lRows, 3, 2, 16, new byte[6], new byte[] { 1, 1, 1, 1, 1, 1 }, 2, 1, 3));
+			Assert.Equal(new Rectangle(57, 42, 5, 5), Graphics.GetMiddleCenterLugRect(new Rectangle(10, 20, 100, 50), 6));
 		}
 
 		[Fact]

@@ -349,6 +349,11 @@ namespace LORVEBEX
 
 		public static void DrawFrameRect(IntPtr aHDC, Point aSP, Point aEP)
 		{
+			Gdi32.MoveToEx(aHDC, aSP.X, aSP.Y, 0);
+			Gdi32.LineTo(aHDC, aEP.X, aSP.Y);
+			Gdi32.LineTo(aHDC, aEP.X, aEP.Y);
+			Gdi32.LineTo(aHDC, aSP.X, aEP.Y);
+			Gdi32.LineTo(aHDC, aSP.X, aSP.Y);
 		}
 
 		public static void DrawFrameRect(IntPtr aHDC, int aX1, int aY1, int aX2, int aY2, TViewPort aViewPort)
@@ -586,7 +591,7 @@ namespace LORVEBEX
 
 		public static Rectangle GetMiddleCenterLugRect(Rectangle aClientRectangle, int aLugSize)
 		{
-			throw new NotImplementedException(@"NotImplementedException: LORVEBEX.Graphics.GetMiddleCenterLugRect");
+			return new Rectangle(aClientRectangle.Left + Tools.Div(aClientRectangle.Width - aLugSize, 2), aClientRectangle.Top + Tools.Div(aClientRectangle.Height - aLugSize, 2), aLugSize - 1, aLugSize - 1);
 		}
 
 		public static Rectangle GetMiddleRightLugRect(Rectangle aClientRectangle, int aLugSize)
@@ -1294,15 +1299,14 @@ namespace LORVEBEX
 		public static long GetLeastSquareImageData(byte[] aDestination, int aX, int aY, int aStride, byte[] aSource, byte[] aMask, int aWidth, int aHeight, int aPixelLength)
 		{
 			if (aDestination == null || aSource == null) { throw new ArgumentNullException(@"ArgumentNullException: LORVEBEX.Graphics.SetImageData"); }
-			// Stride divided by pixel length gives pixels per row, used here to index the
-			// destination.
+			// Stride divided by pixel length gives pixels per row, used here for the bounds check.
 			int lBytePerLine = Tools.Div(aStride, aPixelLength);
 			int lDestinationHeight = Tools.Div(aDestination.Length, aStride);
 			if (
 					aX < 0 || aY < 0 ||
 					aX + aWidth > lBytePerLine ||
 					aY + aHeight > lDestinationHeight ||
-					aDestination.Length != lBytePerLine * lDestinationHeight * aPixelLength ||
+					aDestination.Length != aStride * lDestinationHeight ||
 					aSource.Length != aWidth * aHeight * aPixelLength
 				)
 			{
@@ -1319,7 +1323,7 @@ namespace LORVEBEX
 						if (aMask[J] != 0)
 						{
 							int lA = aSource[J];
-							int lD = aDestination[(lBytePerLine * (Y + aY) + X + aX) * aPixelLength + lPart];
+							int lD = aDestination[aStride * (Y + aY) + (X + aX) * aPixelLength + lPart];
 							Sum = Sum + LORVEBEX.Math.Power2(lD - lA);
 						}
 						J++;
@@ -1336,7 +1340,7 @@ namespace LORVEBEX
 			if ((aBitPerPixel % 8 != 0) || (lBytePerPixel < 1) || (lBytePerPixel > 4)) { throw new ArgumentException(@"ArgumentException: LORVEBEX.Graphics.SetImageData"); }
 			int lBytePerLine = aStride / lBytePerPixel;
 			int lDestinationHeight = aDestination.Length / aStride;
-			if (aX < 0 || aY < 0 || (aDestination.Length != lBytePerLine * lDestinationHeight * lBytePerPixel) || (aSource.Length != aWidth * aHeight * lBytePerPixel)) { throw new ArgumentException(@"ArgumentException: LORVEBEX.Graphics.SetImageData"); }
+			if (aX < 0 || aY < 0 || (aDestination.Length != aStride * lDestinationHeight) || (aSource.Length != aWidth * aHeight * lBytePerPixel)) { throw new ArgumentException(@"ArgumentException: LORVEBEX.Graphics.SetImageData"); }
 			System.Collections.IEnumerator lSourceItem = aSource.GetEnumerator();
 			for (int Y = 0; Y < aHeight; Y++)
 			{
@@ -1349,7 +1353,7 @@ namespace LORVEBEX
 						// silently, not reported as an error.
 						if ((X + aX < lBytePerLine) && (Y + aY < lDestinationHeight))
 						{
-							aDestination[(lBytePerLine * (Y + aY) + X + aX) * lBytePerPixel + lPart] = (byte)lSourceItem.Current;
+							aDestination[aStride * (Y + aY) + (X + aX) * lBytePerPixel + lPart] = (byte)lSourceItem.Current;
 						}
 					}
 				}

@@ -101,6 +101,9 @@ namespace LORVEBEX.Optimization
 			this.OptimalIndex = mSource.OptimalIndex;
 			this.CurrentIndex = mSource.CurrentIndex;
 			this.Propertys.Assign(mSource.Propertys);
+			// The copies read this dimension's indexes, not the source's that Assign's owners point to.
+			mPropertys.Owner = this;
+			for (int i = 0; i < mPropertys.Count; i++) mPropertys[i].Owner = mPropertys;
 		}
 
 		#endregion

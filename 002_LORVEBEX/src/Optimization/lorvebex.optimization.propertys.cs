@@ -1,3 +1,4 @@
+using System;
 using System.ComponentModel;
 
 using LORVEBEX.Classes;
@@ -45,6 +46,19 @@ namespace LORVEBEX.Optimization
 		public int GetIndexByValue(double aValue)
 		{
 			return Tools.Round(Tools.Scale(aValue, this.InitialValue, this.TerminalValue, this.InitialIndex, this.TerminalIndex));
+		}
+
+		#endregion
+
+		#region Assign
+
+		public override void Assign(object aSource)
+		{
+			TProperty mSource = aSource as TProperty;
+			if (mSource == null) throw new ArgumentException("LORVEBEX.Optimization.TProperty.Assign: ArgumentException");
+			base.Assign(aSource);
+			this.InitialValue = mSource.InitialValue;
+			this.TerminalValue = mSource.TerminalValue;
 		}
 
 		#endregion
