@@ -135,7 +135,7 @@ namespace LORVEBEX
 				}
 				// Uses the first local instance name found, or "MSDE" if there is none. Assigning
 				// through ConnectionString stores the value encrypted.
-				this.ConnectionString = string.Format("Provider=SQLOLEDB;Integrated Security=SSPI;Persist Security Info=False;Data Source={0}\\{1}", SystemInformation.ComputerName, text);
+				this.LoadDefaultProperties(text);
 			}
 		}
 		public class TConnectionDescriptors : TCollection
