@@ -28,6 +28,8 @@ namespace LORVEBEX.Tests
 			Assert.Throws<ArgumentException>(() => IntelHex.StringToBytes(":0400000001020304", lBuffer, 0));
 			Assert.Throws<ArgumentException>(() => IntelHex.StringToBytes(":00000006FA", lBuffer, 0));
 			Assert.Throws<ArgumentOutOfRangeException>(() => IntelHex.StringToBytes(":020000020001FB\n:0100000001FE", lBuffer, 0));
+			Assert.Throws<ArgumentException>(() => IntelHex.StringToBytes(":0400000001020305F2", lBuffer, 0));
+			Assert.Equal(new byte[4], lBuffer);
 		}
 	}
 }

@@ -40,7 +40,7 @@ namespace LORVEBEX {
     /// Current culture
     /// </summary>
     /// <returns>Returns the cuurent culture</returns>
-    public static CultureInfo CurrentCulture = CultureInfo.CurrentCulture;
+    public static CultureInfo CurrentCulture { get { return CultureInfo.CurrentCulture; } }
   }  // class Globalization
 
 } // namespace LORVEBEX

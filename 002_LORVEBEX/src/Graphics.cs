@@ -407,10 +407,13 @@ namespace LORVEBEX
 					lHSmallIcon = IntPtr.Zero;
 					lHLargeIcon = IntPtr.Zero;
 					Shell32.ExtractIconEx(aFileName, i, &lHLargeIcon, &lHSmallIcon, 1);
-					// ImageList_ReplaceIcon with index -1 appends the icon. A null list handle or
-					// an icon that failed to extract is skipped.
+					// ImageList_ReplaceIcon with index -1 appends a copy of the icon. A null list
+					// handle or an icon that failed to extract is skipped. The extracted icons are
+					// destroyed after.
 					if (aLargeIconListHandle != IntPtr.Zero && lHLargeIcon != IntPtr.Zero) { ComCtl32.ImageList_ReplaceIcon(aLargeIconListHandle, -1, lHLargeIcon); }
 					if (aSmallIconListHandle != IntPtr.Zero && lHSmallIcon != IntPtr.Zero) { ComCtl32.ImageList_ReplaceIcon(aSmallIconListHandle, -1, lHSmallIcon); }
+					if (lHLargeIcon != IntPtr.Zero) { User32.DestroyIcon(lHLargeIcon); }
+					if (lHSmallIcon != IntPtr.Zero) { User32.DestroyIcon(lHSmallIcon); }
 				}
 			}
 		}
@@ -450,14 +453,15 @@ namespace LORVEBEX
 			IntPtr hdcDestination = aGraphics.GetHdc();
 			IntPtr hdcMemory = Gdi32.CreateCompatibleDC(hdcDestination);
 			IntPtr aHBitmap = Gdi32.CreateCompatibleBitmap(hdcDestination, aRectangle.Width, aRectangle.Height);
-			Gdi32.SelectObject(hdcMemory, aHBitmap);
+			IntPtr lPrevBitmap = Gdi32.SelectObject(hdcMemory, aHBitmap);
 			// 0x00CC0020 is SRCCOPY. This copies the area of the source DC, starting at the
 			// rectangle's corner, to the memory bitmap at 0,0.
 			Gdi32.BitBlt(hdcMemory, 0, 0, aRectangle.Width, aRectangle.Height, hdcDestination, aRectangle.X, aRectangle.Y, 0x00CC0020);
-			// FromHbitmap produces a GDI+ copy, so the GDI bitmap and the DC can be deleted right
-			// after.
+			// The earlier bitmap is selected back in first. FromHbitmap produces a GDI+ copy, so
+			// the GDI bitmap and the DC can be deleted right after.
+			Gdi32.SelectObject(hdcMemory, lPrevBitmap);
 			Bitmap result = Image.FromHbitmap(aHBitmap);
-			Gdi32.DeleteObject(hdcMemory);
+			Gdi32.DeleteDC(hdcMemory);
 			Gdi32.DeleteObject(aHBitmap);
 			aGraphics.ReleaseHdc(hdcDestination);
 			return result;
@@ -484,9 +488,12 @@ namespace LORVEBEX
 				Gdi32.SelectObject(lHDCTarget, lPrevBmp);
 				Gdi32.DeleteDC(lHDCTarget);
 				User32.ReleaseDC(User32.GetDesktopWindow(), lHDC);
-				return Image.FromHbitmap(lHBmp);
+				// FromHbitmap makes a copy, so the GDI bitmap is deleted after it.
+				Bitmap lResult = Image.FromHbitmap(lHBmp);
+				Gdi32.DeleteObject(lHBmp);
+				return lResult;
 			}
-			else { return null; }
+			else { Gdi32.DeleteDC(lHDCTarget); User32.ReleaseDC(User32.GetDesktopWindow(), lHDC); return null; }
 		}
 
 		public static void Draw(PGB aGraphics, ImageList aImageList, int aX, int aY, int aImageIndex)
@@ -629,11 +636,12 @@ namespace LORVEBEX
 
 		/// <summary>
 		/// Builds a 5x5 tile with exactly one pixel in each row and each column. When tiled, this
-		/// gives a staggered, scattered hatch. The bitmap is owned by the brush.
+		/// gives a staggered, scattered hatch. The brush copies the bitmap, so the bitmap is
+		/// disposed here.
 		/// </summary>
 		public static Brush GetSelectionBrush(Color aForeColor)
 		{
-			Bitmap lImage = new Bitmap(5, 5, PixelFormat.Format32bppArgb);
+			using (Bitmap lImage = new Bitmap(5, 5, PixelFormat.Format32bppArgb))
 			{
 				lImage.MakeTransparent(Color.Transparent);
 				using (PGB lGraphics = PGB.FromImage(lImage))
@@ -1062,10 +1070,9 @@ namespace LORVEBEX
 			BitmapData lSourceData = aSourceBitmap.LockBits(new Rectangle(0, 0, aSourceBitmap.Width, aSourceBitmap.Height), ImageLockMode.ReadOnly, aSourceBitmap.PixelFormat);
 			try
 			{
-				// Bytes per pixel are taken from stride divided by width. Row padding is dropped
-				// by the integer division. For example, 24bpp at width 5 has stride 16, which
-				// gives 3.
-				int lBytePerPixel = System.Math.Abs(Tools.Div(lSourceData.Stride, lSourceData.Width));
+				// Bytes per pixel come from the pixel format, e.g. 3 for 24bpp, whatever the row
+				// padding.
+				int lBytePerPixel = Image.GetPixelFormatSize(lSourceData.PixelFormat) / 8;
 				int lSourceLength = System.Math.Abs(lSourceData.Stride) * lSourceData.Height;
 				byte[] lSourceBytes = new byte[lSourceLength];
 				System.Runtime.InteropServices.Marshal.Copy(lSourceData.Scan0, lSourceBytes, 0, lSourceLength);
@@ -1367,7 +1374,7 @@ namespace LORVEBEX
 			BitmapData lDestinationData = aBitmap.LockBits(new Rectangle(0, 0, aBitmap.Width, aBitmap.Height), ImageLockMode.ReadWrite, aBitmap.PixelFormat);
 			try
 			{
-				int lBytePerPixel = System.Math.Abs(Tools.Div(lDestinationData.Stride, lDestinationData.Width));
+				int lBytePerPixel = Image.GetPixelFormatSize(lDestinationData.PixelFormat) / 8;
 				if (aX < 0 || aY < 0 || aX + aWidth > aBitmap.Width || aY + aHeight > aBitmap.Height || aBytes.Length != aWidth * aHeight * lBytePerPixel) { throw new ArgumentException(@"ArgumentException: LORVEBEX.Graphics.SetImageData"); }
 				int lDestinationLength = System.Math.Abs(lDestinationData.Stride) * lDestinationData.Height;
 				byte[] lDestinationBytes = new byte[lDestinationLength];
@@ -1435,7 +1442,7 @@ namespace LORVEBEX
 				return aPoint;
 			}
 
-			void InvalidateBrush() { mBrush = null; }
+			void InvalidateBrush() { if (mBrush != null) { mBrush.Dispose(); } mBrush = null; }
 
 			/// <summary>
 			/// The tile brush is cached and rebuilt only after a setter has cleared it. The tile is
@@ -1459,6 +1466,7 @@ namespace LORVEBEX
 						}
 					}
 					mBrush = new TextureBrush(lBitmap);
+					lBitmap.Dispose();
 				}
 				return mBrush;
 			}

@@ -103,8 +103,14 @@ namespace LORVEBEX
                 throw new ArgumentException(string.Format("Char count mismatch: {0} at {1}", aSource.Length, aLine));
             }
             aRecordDescriptor.Data = Arrays.HexToByteArray((char[])(Arrays.Copy(aSource, 9, aRecordDescriptor.RecLen * 2)));
-            // The checksum is read but never compared against the record.
+            // The checksum makes all record bytes sum to zero modulo 256.
             aRecordDescriptor.ChkSum = Tools.HexToByte(aSource[aSource.Length - 2], aSource[aSource.Length - 1]);
+            byte lSum = 0;
+            for (var i = 1; i < aSource.Length; i += 2) lSum = (byte)(lSum + Tools.HexToByte(aSource[i], aSource[i + 1]));
+            if (lSum != 0)
+            {
+                throw new ArgumentException(string.Format("Checksum mismatch: {0:X2} at {1}", aRecordDescriptor.ChkSum, aLine));
+            }
         }
 
         #endregion
@@ -124,7 +130,7 @@ namespace LORVEBEX
                 }
                 else
                 {
-                    throw new ArgumentOutOfRangeException(string.Format("Address {0} out of range 0..{1} at {2}", mAddress, aBuffer.Length - 1, aLine));
+                    throw new ArgumentOutOfRangeException("aSource", string.Format("Address {0} out of range 0..{1} at {2}", mAddress, aBuffer.Length - 1, aLine));
                 }
             }
         }

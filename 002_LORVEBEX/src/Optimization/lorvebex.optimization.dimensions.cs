@@ -35,10 +35,9 @@ namespace LORVEBEX.Optimization
                 if (mResolution == value) return;
                 // Resolution is clamped to 1..16, so TerminalIndex never exceeds 65535.
                 mResolution = Tools.GetInbound(value, 1, cnMaximalResolution);
-                // Re-setting both indexes after a resolution change is meant to clamp them to the
-                // new TerminalIndex.
-                this.OptimalIndex = OptimalIndex;
-                this.CurrentIndex = CurrentIndex;
+                // Both indexes are clamped to the new TerminalIndex.
+                mOptimalIndex = Tools.GetInbound(mOptimalIndex, 0, this.TerminalIndex);
+                mCurrentIndex = Tools.GetInbound(mCurrentIndex, 0, this.TerminalIndex);
             }
         }
         [Stored]

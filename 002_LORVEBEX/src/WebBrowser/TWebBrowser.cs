@@ -93,18 +93,18 @@ namespace LORVEBEX.WebBrowser
 					string LStyle;
 					string LBorderStyle = "";
 					if (BorderStyle == BorderStyle.None)
-						LBorderStyle = "borderstyle = \"none\"";
+						LBorderStyle = "border-style: none";
 					string LScrollBar = "";
 					if (VertSrcollBarStyle == TSrcollBarStyle.Auto)
-						LScrollBar = "overflow = \"auto\"";
+						LScrollBar = "overflow: auto";
 					else if (VertSrcollBarStyle == TSrcollBarStyle.Show)
 						LScrollBar = "";
 					else
-						LScrollBar = "overflow = \"hidden\"";
+						LScrollBar = "overflow: hidden";
 					if ((!string.IsNullOrEmpty(LBorderStyle)) && (!string.IsNullOrEmpty(LScrollBar)))
-						LStyle = LBorderStyle + "; " + LScrollBar + "; ";
+						LStyle = Body.Style + "; " + LBorderStyle + "; " + LScrollBar + "; ";
 					else if ((!string.IsNullOrEmpty(LBorderStyle)) || (!string.IsNullOrEmpty(LScrollBar)))
-						LStyle = LBorderStyle + LScrollBar + "; ";
+						LStyle = Body.Style + "; " + LBorderStyle + LScrollBar + "; ";
 					else
 						LStyle = Body.Style;
 					Body.Style = LStyle;

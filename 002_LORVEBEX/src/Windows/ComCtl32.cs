@@ -30,7 +30,7 @@ namespace LORVEBEX.Windows
 
 
     public const int ILD_SELECTED = 0x00000004;
-    public const int ILD_FOCUS = 0x00000004;
+    public const int ILD_FOCUS = 0x00000002;
 
     /// <summary>
     /// Low bits choose the drawing mode; bits 8 to 11 under OVERLAYMASK hold the overlay index.

@@ -370,8 +370,8 @@ namespace LORVEBEX.Windows
         /// <param name="nSrcHeight">Specifies the height, in logical units, of the source rectangle.</param>
         /// <param name="dwRop">Specifies a raster-operation code. These codes define how the color data for the source rectangle is to be combined with the color data for the destination rectangle to achieve the final color.</param>
         /// <returns>If the function succeeds, the return value is nonzero. If the function fails, the return value is zero.</returns>
-        [DllImport("gdi32.dll", SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
-        public static extern long StretchBlt
+        [DllImport("gdi32.dll", SetLastError = true, ExactSpelling = true)]
+        public static extern bool StretchBlt
         (
             IntPtr hdc,
             int X,
@@ -383,7 +383,7 @@ namespace LORVEBEX.Windows
             int ySrc,
             int nSrcWidth,
             int nSrcHeight,
-            long dwRop
+            int dwRop
         );
         /// <summary>
         /// The SetStretchBltMode function sets the bitmap stretching mode in the specified device context.
@@ -413,11 +413,11 @@ namespace LORVEBEX.Windows
         /// <returns>
         /// If the function succeeds, the return value is the previous stretching mode. If the function fails, the return value is zero.
         /// </returns>
-        [DllImport("gdi32.dll", SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
-        public static extern long SetStretchBltMode
+        [DllImport("gdi32.dll", SetLastError = true, ExactSpelling = true)]
+        public static extern int SetStretchBltMode
         (
             IntPtr hDC,
-            long nStretchMode
+            int nStretchMode
         );
 
         /// <summary>

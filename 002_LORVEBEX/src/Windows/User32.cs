@@ -38,6 +38,9 @@ namespace LORVEBEX.Windows
         public static extern IntPtr ReleaseDC(IntPtr aHWnd, IntPtr aHDC);
 
         [DllImport("user32.dll", SetLastError=true)]
+        public static extern Boolean DestroyIcon(IntPtr aHIcon);
+
+        [DllImport("user32.dll", SetLastError=true)]
         public static extern Int32 SetForegroundWindow(IntPtr aHandle);
 
         [DllImport("user32.dll", SetLastError = true)]
