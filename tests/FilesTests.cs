@@ -80,5 +80,16 @@ namespace LORVEBEX.Tests
 				Assert.Equal("xa", lPart);
 			}
 		}
+
+		[Fact]
+		public void MoveWithOverwriteIntoItsOwnDirectoryKeepsTheFile()
+		{
+			string lDir = Path.Combine(Path.GetTempPath(), "move-" + Guid.NewGuid().ToString("N"));
+			string lFile = Path.Combine(lDir, "keep.txt");
+			Files.StrToFile(lFile, "data");
+			Files.MoveFileToDirectory(lFile, lDir);
+			Assert.Equal("data", Files.FileToStr(lFile));
+			Directory.Delete(lDir, true);
+		}
 	}
 }

@@ -57,5 +57,17 @@ namespace LORVEBEX.Tests
 
 			Assert.Equal("05", Strings.ToHexString((byte)5));
 		}
+
+		[Fact]
+		public void LeadCharAndNonAsciiFromHtml()
+		{
+			string lText = "x", lEmpty = "";
+			Strings.IfAddLeadChar(ref lText, true, '-');
+			Strings.IfAddLeadChar(ref lText);
+			Strings.IfAddLeadChar(ref lEmpty);
+			Assert.Equal(" -x", lText);
+			Assert.Equal("", lEmpty);
+			Assert.Equal("caf\u00e9 x", Strings.FromHtml("caf\u00e9+x"));
+		}
 	}
 }

@@ -40,6 +40,7 @@ namespace LORVEBEX.Tests
 				Assert.Equal("20|2020|03|March|марта|05|05March2020|05 марта 2020 г.", string.Join("|",
 					Format("XYY", "1583366400"), Format("XYYYY", "1583366400"), Format("XMM", "1583366400"), Format("XMMMM", "1583366400"),
 					Format("XRMMMM", "1583366400"), Format("XDD", "1583366400"), Format("XDDMMMMYYYY", "1583366400"), Format("XRDDMMMMYYYYY", "1583366400")));
+				Assert.Equal("12345678.91|15000000000", Format("SCALE#-2", "1234567891") + "|" + Format("SCALE#5", "150000"));
 			}
 			finally
 			{

@@ -172,8 +172,9 @@ public static class Files {
 
 	public static void MoveFileToDirectory(string aFileName, string aDirectory, bool aOverwrite) {
 		string NewFileName = ForceFilePath(aFileName, aDirectory);
-		// File.Move throws if the target exists, so overwriting means deleting it first.
-		if (aOverwrite && File.Exists(NewFileName)) File.Delete(NewFileName);
+		// File.Move throws if the target exists, so overwriting means deleting it first, unless the
+		// target is the file itself.
+		if (aOverwrite && File.Exists(NewFileName) && !string.Equals(Path.GetFullPath(NewFileName), Path.GetFullPath(aFileName), StringComparison.OrdinalIgnoreCase)) File.Delete(NewFileName);
 		File.Move(aFileName, NewFileName);
 	}//MoveFileToDirectory
 

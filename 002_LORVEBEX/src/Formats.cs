@@ -70,15 +70,14 @@ namespace LORVEBEX
       else
       if (vManEx > 0)
       {
-        // For a positive exponent the product is cast to int, so large values can exceed the int
-        // range.
-        int vResultValue = (int)(System.Math.Round(vValue * System.Math.Pow(10, vManEx)));
+        // For a positive exponent the product is cast to long, so it can exceed the int range.
+        long vResultValue = (long)(System.Math.Round(vValue * System.Math.Pow(10, vManEx)));
         vResult = vResultValue.ToString();
       }
       else
       {
         // For a negative exponent the number of decimals equals the exponent's magnitude.
-        double vResultValue = ((float)vValue) * System.Math.Pow(10, vManEx);
+        double vResultValue = ((double)vValue) * System.Math.Pow(10, vManEx);
         vResult = vResultValue.ToString("F" + (-vManEx).ToString()).Trim();
       }
 

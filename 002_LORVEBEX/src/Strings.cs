@@ -55,7 +55,7 @@ namespace LORVEBEX
 				}
 				else
 				{
-					vChars.Add(Encoding.Default.GetBytes(aSource.Substring(vIndex, 1))[0]);
+					vChars.AddRange(Encoding.Default.GetBytes(aSource.Substring(vIndex, 1)));
 				}
 			}
 			char[] vCharArray = Encoding.Default.GetChars((byte[])vChars.ToArray(typeof(byte)));
@@ -135,24 +135,24 @@ namespace LORVEBEX
 
 		#region IfAdd Funktions...
 
-		public static void IfAddLeadChar(string aString, bool aCondition, char aChar)
+		public static void IfAddLeadChar(ref string aString, bool aCondition, char aChar)
 		{
-			if (aCondition) aString = ' ' + aString;
+			if (aCondition) aString = aChar + aString;
 		}
 
-		public static void IfAddLeadChar(string aString, bool aCondition)
+		public static void IfAddLeadChar(ref string aString, bool aCondition)
 		{
-			IfAddLeadChar(aString, aCondition, ' ');
+			IfAddLeadChar(ref aString, aCondition, ' ');
 		}
 
-		public static void IfAddLeadChar(string aString, char aChar)
+		public static void IfAddLeadChar(ref string aString, char aChar)
 		{
-			IfAddLeadChar(aString, !string.IsNullOrEmpty(aString), aChar);
+			IfAddLeadChar(ref aString, !string.IsNullOrEmpty(aString), aChar);
 		}
 
-		public static void IfAddLeadChar(string aString)
+		public static void IfAddLeadChar(ref string aString)
 		{
-			IfAddLeadChar(aString, !string.IsNullOrEmpty(aString), ' ');
+			IfAddLeadChar(ref aString, !string.IsNullOrEmpty(aString), ' ');
 		}
 
 		#endregion
