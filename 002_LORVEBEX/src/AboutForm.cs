@@ -281,9 +281,10 @@ namespace LORVEBEX {
     private static void ShowAboutForm(uint aUserID, string aAccessMode,
                                      Assembly aAssembly) {
       // ShowDialog blocks until the form is closed by Ok or by the close box.
-      AboutForm lAboutForm = new AboutForm();
-      lAboutForm.UpdateControls(aUserID, aAccessMode, aAssembly);
-      lAboutForm.ShowDialog();
+      using (AboutForm lAboutForm = new AboutForm()) {
+        lAboutForm.UpdateControls(aUserID, aAccessMode, aAssembly);
+        lAboutForm.ShowDialog();
+      }
 
     }
 

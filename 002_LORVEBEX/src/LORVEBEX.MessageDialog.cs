@@ -246,8 +246,8 @@ namespace LORVEBEX
 		#endregion
 		#region public void ShowDialog(MessageBoxIcon, string, string)
 		public static void ShowDialog(MessageBoxIcon aMessageBoxIcon, string aMessage, string aDescription) {
-			MessageDialog vForm = CreateMessageDialog(aMessageBoxIcon, aMessage, aDescription);
-			vForm.ShowDialog();
+			using (MessageDialog vForm = CreateMessageDialog(aMessageBoxIcon, aMessage, aDescription))
+				vForm.ShowDialog();
 		}
 		#endregion
 		#region public static void ShowInfo(string, string)

@@ -120,10 +120,14 @@ namespace LORVEBEX
       {
         get
         {
-          // Created on first use. It starts unsignalled, so the first Sleep really waits.
-          if (mAutoResetEvent == null)
-            mAutoResetEvent = new AutoResetEvent(false);
-          return mAutoResetEvent;
+          // Created on first use, under the lock so the worker and a caller on another thread
+          // share one event. It starts unsignalled, so the first Sleep really waits.
+          lock (this)
+          {
+            if (mAutoResetEvent == null)
+              mAutoResetEvent = new AutoResetEvent(false);
+            return mAutoResetEvent;
+          }
         }
       }
 
@@ -287,58 +291,67 @@ namespace LORVEBEX
         DoStartup();
         DoChanged();
 
-        while (true)
+        // Cleanup runs in finally, so it also runs when an execute handler throws.
+        try
         {
-          DoChanging();
-          DoExecute();
-          DoChanged();
-
-          if (CancellationPending)
-            break;
-
-          if (!Repeatedly)
-            break;
-
-          // With no wake-up time and no pause, repeated runs follow each other with no wait at
-          // all.
-          if (WakeupTime <= 0 && !Suspended)
-            continue;
-
-          // This loop keeps a paused worker waiting until Wakeup pulses it once, Continue clears
-          // the pause, or Finish cancels. An unpaused worker passes through it once, so it waits
-          // at most WakeupTime before the next run. A WakeupTime of 0 waits for the signal alone.
-          do
+          while (true)
           {
             DoChanging();
-            // The flag is raised before the Changed call so handlers see Sleeping as true, and it
-            // is cleared in finally so a throwing handler cannot leave it set.
-            mSleeping = true;
-            try
-            {
-              DoChanged();
-              DoChanging();
-              Sleep(WakeupTime == 0 ? Timeout.Infinite : WakeupTime);
-            }
-            finally
-            {
-              mSleeping = false;
-            }
+            DoExecute();
             DoChanged();
-          } while (!CancellationPending && (Suspended && !mPulse));
 
-          // Clearing the pulse makes one Wakeup release exactly one run while paused.
-          mPulse = false;
-          if (CancellationPending)
-            break;
+            if (CancellationPending)
+              break;
 
-          // The base wake-up hook does nothing. Overrides run only after a wait that did not end
-          // in cancellation.
-          DoWakeup();
+            if (!Repeatedly)
+              break;
+
+            // With no wake-up time and no pause, repeated runs follow each other with no wait at
+            // all.
+            if (WakeupTime <= 0 && !Suspended)
+              continue;
+
+            // This loop keeps a paused worker waiting until Wakeup pulses it once, Continue clears
+            // the pause, or Finish cancels. An unpaused worker passes through it once, so it waits
+            // at most WakeupTime before the next run. A WakeupTime of 0 waits for the signal alone.
+            do
+            {
+              DoChanging();
+              // The flag is raised before the Changed call so handlers see Sleeping as true, and it
+              // is cleared in finally so a throwing handler cannot leave it set.
+              mSleeping = true;
+              try
+              {
+                DoChanged();
+                DoChanging();
+                Sleep(WakeupTime == 0 ? Timeout.Infinite : WakeupTime);
+              }
+              finally
+              {
+                mSleeping = false;
+              }
+              DoChanged();
+            } while (!CancellationPending && (Suspended && !mPulse));
+
+            // Clearing the pulse makes one Wakeup release exactly one run while paused.
+            mPulse = false;
+            if (CancellationPending)
+              break;
+
+            // The base wake-up hook does nothing. Overrides run only after a wait that did not end
+            // in cancellation.
+            DoWakeup();
+          }
+
+          // A loop ended by Finish reports itself cancelled to the completion handlers.
+          aDoWorkEventArgs.Cancel = CancellationPending;
         }
-
-        DoChanging();
-        DoCleanup();
-        DoChanged();
+        finally
+        {
+          DoChanging();
+          DoCleanup();
+          DoChanged();
+        }
       }
 
       protected override void OnRunWorkerCompleted(System.ComponentModel.RunWorkerCompletedEventArgs aRunWorkerCompletedEventArgs)
@@ -506,6 +519,19 @@ namespace LORVEBEX
       protected void Sleep(int aMillisecondsTimeout)
       {
         AutoResetEvent.WaitOne(aMillisecondsTimeout, true);
+      }
+
+      protected override void Dispose(bool aDisposing)
+      {
+        lock (this)
+        {
+          if (aDisposing && mAutoResetEvent != null)
+          {
+            mAutoResetEvent.Close();
+            mAutoResetEvent = null;
+          }
+        }
+        base.Dispose(aDisposing);
       }
 
       public virtual void Start()

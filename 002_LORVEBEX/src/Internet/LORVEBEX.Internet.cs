@@ -217,7 +217,9 @@ namespace LORVEBEX.Internet
         /// </summary>
         public void Disconnect()
         {
-            this.Client.Shutdown(SocketShutdown.Both);
+            // A socket whose connect failed has nothing to shut down; Shutdown would throw.
+            if (this.Client.Connected)
+                this.Client.Shutdown(SocketShutdown.Both);
             this.Active = false;
         }
     }

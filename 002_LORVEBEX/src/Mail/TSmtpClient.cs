@@ -106,7 +106,8 @@ namespace LORVEBEX.Mail
 		public void Send(MailMessage aMailMessage)
 		{
 			if (SendSync)
-				GetSmtpClient().Send(aMailMessage);
+				using (SmtpClient lSmtpClient = GetSmtpClient())
+					lSmtpClient.Send(aMailMessage);
 			else
 				GetSmtpClient().SendAsync(aMailMessage, null);
 		}
