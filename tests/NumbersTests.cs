@@ -72,5 +72,18 @@ namespace LORVEBEX.Tests
 			Assert.Equal(0.25f, Tools.Scale(2.5f, 0, 10, 0, 1));
 			Assert.Equal(5f, Tools.Scale(50f, -50, 100, 0, 10, 0));
 		}
+
+		[Fact]
+		public void EmptyAndCharOrBoolArraysAndOutOfRangeDates()
+		{
+			Assert.Empty(Arrays.ToByteArray(new int[0]));
+			Assert.Equal("ab".ToCharArray(), (char[])Arrays.FromByteArray(Arrays.ToByteArray("ab".ToCharArray()), typeof(char)));
+			Assert.Equal(new[] { true, false }, (bool[])Arrays.FromByteArray(Arrays.ToByteArray(new[] { true, false }), typeof(bool)));
+
+			DateTime lWhen = DateTime.MinValue;
+			Assert.False(Times.TryParseDateAndTime_A("20241305", "102030", ref lWhen));
+			Assert.False(Times.TryParseDateAndTime_B("02/30/2024", "10:20:30", ref lWhen));
+			Assert.False(Times.TryParseDateAndTime_C("05.03.2024", "25:20:30", ref lWhen));
+		}
 	}
 }

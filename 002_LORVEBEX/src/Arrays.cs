@@ -73,8 +73,8 @@ namespace LORVEBEX
          Byte[] Result;
          // Element size in bytes. For example, Int32[5] has ByteLength 20, so t = 4.
          // Buffer.ByteLength and BlockCopy accept only arrays of primitive types and throw
-         // ArgumentException for others.
-         Int32 t = (Int32)System.Buffer.ByteLength(aSource) / aSource.Length;
+         // ArgumentException for others. An empty array gives t = 0 and an empty result.
+         Int32 t = (Int32)System.Buffer.ByteLength(aSource) / System.Math.Max(aSource.Length, 1);
 
          Result = new Byte[t * aLength];
          // Offsets and count are in bytes, hence scaled by t. For example, aIndex 2 and aLength 3
@@ -161,7 +161,9 @@ namespace LORVEBEX
           }
 
          Int32 Index;
-         Int32 type_size = System.Runtime.InteropServices.Marshal.SizeOf(aItemType);
+         // Primitives take their in-memory size, as ToByteArray wrote them; Marshal.SizeOf gives
+         // 1 for Char and 4 for Boolean.
+         Int32 type_size = aItemType.IsPrimitive ? Buffer.ByteLength(Array.CreateInstance(aItemType, 1)) : System.Runtime.InteropServices.Marshal.SizeOf(aItemType);
          Int32 SourceCount = aSource.Length / type_size;
 
          // The byte count must be a whole multiple of the element size. For example, 10 bytes read

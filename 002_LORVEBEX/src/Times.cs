@@ -129,11 +129,10 @@ namespace LORVEBEX
 			{
 				try
 				{
-					// Only FormatException is caught, so an out-of-range part such as month 13
-					// throws ArgumentOutOfRangeException to the caller.
+					// A part out of range, such as month 13, returns false like a non-digit.
 					aDateTime = new DateTime(int.Parse(text.Substring(0, 4)), int.Parse(text.Substring(4, 2)), int.Parse(text.Substring(6, 2)), int.Parse(text2.Substring(0, 2)), int.Parse(text2.Substring(2, 2)), int.Parse(text2.Substring(4, 2)));
 				}
-				catch (FormatException)
+				catch (Exception e) when (e is FormatException || e is ArgumentOutOfRangeException)
 				{
 					result = false;
 					return result;
@@ -158,11 +157,10 @@ namespace LORVEBEX
 			{
 				try
 				{
-					// As in the other parsers, an out-of-range value throws instead of returning
-					// false.
+					// As in the other parsers, an out-of-range value returns false.
 					aDateTime = new DateTime(int.Parse(text.Substring(6, 4)), int.Parse(text.Substring(0, 2)), int.Parse(text.Substring(3, 2)), int.Parse(text2.Substring(0, 2)), int.Parse(text2.Substring(3, 2)), int.Parse(text2.Substring(6, 2)));
 				}
-				catch (FormatException)
+				catch (Exception e) when (e is FormatException || e is ArgumentOutOfRangeException)
 				{
 					result = false;
 					return result;
@@ -189,7 +187,7 @@ namespace LORVEBEX
 				{
 					aDateTime = new DateTime(int.Parse(text.Substring(6, 4)), int.Parse(text.Substring(3, 2)), int.Parse(text.Substring(0, 2)), int.Parse(text2.Substring(0, 2)), int.Parse(text2.Substring(3, 2)), int.Parse(text2.Substring(6, 2)));
 				}
-				catch (FormatException)
+				catch (Exception e) when (e is FormatException || e is ArgumentOutOfRangeException)
 				{
 					result = false;
 					return result;

@@ -831,8 +831,8 @@ namespace LORVEBEX
         /// Открывает текст в приложении по умолчанию для программы электронной почты
         /// </summary>
         public static void MailTo(string aAddress, string Subject, string aBody) {
-            // The address, subject and body are placed into the mailto URI without escaping.
-            Process.Start(string.Format("mailto:{0}?Subject={1}&Body={2}", aAddress, Subject, aBody));
+            // The subject and body are escaped, so '&', '#' and line breaks stay in their field.
+            Process.Start(string.Format("mailto:{0}?Subject={1}&Body={2}", aAddress, Uri.EscapeDataString(Subject), Uri.EscapeDataString(aBody)));
         }
         /// <summary>
         /// Конвертирует целое число в строку измера
@@ -926,7 +926,9 @@ namespace LORVEBEX
             // The dialog is modal, and whatever text is left in the box after it closes is
             // returned.
             lForm.ShowDialog();
-            return lRichText.Text;
+            string lText = lRichText.Text;
+            lForm.Dispose();
+            return lText;
         }
         /// <summary>
         /// Проверяет на четность
