@@ -48,6 +48,23 @@ namespace LORVEBEX.Tests
 		}
 
 		[Fact]
+		public void TakesAFolderWithATrailingSeparatorAndMakesValidIdentifiers()
+		{
+			string lDir = Path.Combine(Path.GetTempPath(), "bin2c-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(Path.Combine(lDir, "in"));
+			File.WriteAllBytes(Path.Combine(lDir, "in", "my-file.bin"), new byte[] { 0x41 });
+			File.WriteAllBytes(Path.Combine(lDir, "in", "1st.txt"), new byte[] { 0x42 });
+
+			Run("in" + Path.DirectorySeparatorChar + " my-out.h", lDir);
+			string lHeader = File.ReadAllText(Path.Combine(lDir, "my-out.h"));
+
+			Assert.Contains("#define my_file_bin_size 1", lHeader);
+			Assert.Contains("const unsigned char my_file_bin_name [] = \"my-file.bin\";", lHeader);
+			Assert.Contains("#define _1st_txt_size 1", lHeader);
+			Assert.Contains("#define my_out_file_count 2", lHeader);
+		}
+
+		[Fact]
 		public void PrintsItsUsageForAWrongNumberOfArguments()
 		{
 			Assert.Contains("Run as: FENREZA.Bin2C.exe path outputfile", Run("only-one", Path.GetTempPath()));

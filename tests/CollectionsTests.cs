@@ -42,6 +42,9 @@ namespace LORVEBEX.Tests
 			lList.Import("x:9#y:8");
 			Assert.Equal("8", lList.GetValueAsString("y"));
 			Assert.Equal("-", lList.GetValueByNameOrDefault("z", "-"));
+			lList.SetValueByName("n", 5);
+			Assert.Equal("x:9#y:8#n:5", lList.Export());
+			Assert.Equal("5", lList.GetValueAsString("n"));
 
 			var lCopy = new TParameter();
 			lCopy.Assign(lA);
@@ -51,6 +54,9 @@ namespace LORVEBEX.Tests
 			lKeyed.Add(new TParameter { Value = "k2" });
 			lKeyed.Add(new TParameter { Value = "k1" });
 			Assert.Same(lKeyed[1], lKeyed.GetItemByKey("k1"));
+			Assert.True(lKeyed.Move(0, 1));
+			Assert.Same(lKeyed[1], lKeyed.GetItemByKey("k2"));
+			Assert.True(lKeyed.Move(0, 1));
 			lKeyed.Remove(1);
 			Assert.Null(lKeyed.GetItemByKey("k1"));
 			var lSorted = new TValueSorted();

@@ -43,6 +43,9 @@ namespace LORVEBEX.Tests
 			object lValue = null;
 			Assert.True(TypInfo.ConvertValue(typeof(int), 7, ref lValue) && (int)lValue == 7);
 			Assert.False(TypInfo.SetValueProp(lPerson, "Notes", "x") || TypInfo.SetValueProp(lPerson, "Missing", "1"));
+			lPerson.Name = "Ann";
+			Assert.True(TypInfo.SetValueProp(lPerson, "Name", null) && lPerson.Name == null);
+			Assert.False(TypInfo.SetValueProp(lPerson, "Age", null));
 		}
 	}
 }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Text.RegularExpressions;
 using LORVEBEX;
 
 namespace FENREZA.Bin2C {
@@ -18,7 +19,7 @@ namespace FENREZA.Bin2C {
 				int i;
 				string xResult = "";
 				string xCatalog;
-				string xFileN = Path.GetFileNameWithoutExtension(args[1]).Replace(" ", "_").Replace(".", "_");
+				string xFileN = Regex.Replace(Path.GetFileNameWithoutExtension(args[1]), "^(?=[0-9])|\\W", "_");
 
 				xResult += "#ifndef _" + xFileN + "_h_" + Constants.CrLf;
 				xResult += "#define _" + xFileN + "_h_" + Constants.CrLf;
@@ -31,9 +32,8 @@ namespace FENREZA.Bin2C {
 
 				for (i = 0; i < xFiles.Length; i++)
 				{
-					// Substring drops the folder prefix plus one separator, so "in\a.bin" with
-					// args[0] "in" gives "a.bin".
-					xResult += Process(xFiles[i], xFiles[i].Substring(args[0].Length + 1), ref xCatalog);
+					// The name without its folder, so "in\a.bin" with args[0] "in" or "in\" gives "a.bin".
+					xResult += Process(xFiles[i], Path.GetFileName(xFiles[i]), ref xCatalog);
 
 					if (i + 1 < xFiles.Length)
 					{
@@ -64,6 +64,7 @@ namespace FENREZA.Bin2C {
 			} catch (Exception E) {
 				Console.WriteLine(E.Message);
 				Console.WriteLine(E.StackTrace);
+				Environment.ExitCode = 1;
 			}
         }
 
@@ -78,9 +79,10 @@ namespace FENREZA.Bin2C {
 			var xData = Files.FileToBytes(aFullPath);
 			string xName;
 
-			// Only spaces and dots become underscores, so other characters pass into C identifiers
-			// unchanged and two files like "a b" and "a.b" collide.
-			xName = aFileName.Replace(" ", "_").Replace(".", "_");
+			// Every character that cannot stand in a C identifier becomes an underscore and a
+			// leading digit gets one before it ("1st.txt" gives "_1st_txt"), so two files like
+			// "a b" and "a.b" collide.
+			xName = Regex.Replace(aFileName, "^(?=[0-9])|\\W", "_");
 
 			aCatalog += "	{" + xName + "_size, " + xName + "_name, " + xName + "_data}";
 

@@ -46,7 +46,7 @@ namespace LORVEBEX
 				aTypeName = aEncodedTypeName;
 				return false;
 			}
-			aAssemblyName = aEncodedTypeName.Substring(0, _Index);
+			aAssemblyName = Strings.EscapedDecode(aEncodedTypeName.Substring(0, _Index));
 			aTypeName = aEncodedTypeName.Substring(_Index + 1);
 			return true;
 		}

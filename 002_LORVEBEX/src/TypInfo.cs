@@ -267,13 +267,13 @@ namespace LORVEBEX
 		{
 			if ((aPropInfo == null) || (aInstance == null))
 				return false;
-			if (aPropInfo.PropertyType.IsInstanceOfType(aValue))
+			if (aPropInfo.PropertyType.IsInstanceOfType(aValue) || ((aValue == null) && !aPropInfo.PropertyType.IsValueType))
 			{
 				aPropInfo.SetValue(aInstance, aValue, null);
 				return true;
 			}
 			TypeConverter LTypeConverter = TypeDescriptor.GetConverter(aPropInfo.PropertyType);
-			if (!LTypeConverter.CanConvertFrom(aValue.GetType()))
+			if ((aValue == null) || !LTypeConverter.CanConvertFrom(aValue.GetType()))
 				return false;
 			try
 			{

@@ -665,8 +665,9 @@ namespace LORVEBEX
                 Type vType;
                 vType = Reflection.FindType(vTypeName, aRootPath);
 
-                if (vType == null)
-                    throw new System.InvalidOperationException("LORVEBEX.Filer.TReader: class [" + vTypeName + "] not found.");
+                // Only a type with stored properties or a list is created, so the text cannot make any other type.
+                if ((vType == null) || !(typeof(IList).IsAssignableFrom(vType) || Array.Exists(vType.GetProperties(), vProp => vProp.IsDefined(typeof(StoredAttribute), true))))
+                    throw new System.InvalidOperationException("LORVEBEX.Filer.TReader: class [" + vTypeName + "] not found or not stored.");
 
 
                 object vInstance;
@@ -792,13 +793,29 @@ namespace LORVEBEX
                             vPropName =
                                 this.mParser.CopyUntilToken("{", EExceptionKind.peTokenIsExpected).Trim();
 
-                            // A defined property is read below, else the name is an item type.
+                            // A plain list's items are written with an empty header and take the list's item type.
+                            if (vPropName.Length == 0)
+                            {
+                                vType = vList.GetType().IsGenericType ? vList.GetType().GetGenericArguments()[0] : typeof(string);
+                                vItem = null;
+                                if (!TypInfo.IsValueType(vType))
+                                {
+                                    vItem = Reflection.CreateInstance(vType, aInstance);
+                                    vList.Add(vItem);
+                                    this.ReadProperties(vItem, aRootPath);
+                                }
+                                else if (TypInfo.ConvertValue(vType, this.mParser.SkipValue(), ref vItem))
+                                    vList.Add(vItem);
+                                continue;
+                            }
+
+                            // A defined property is read below, else the name is an item type with stored properties or a list.
                             if (!TypInfo.IsPropExists(aInstance, vPropName))
                             {
                                 vType = Reflection.FindType(vPropName, aRootPath);
-                                if (vType == null)
+                                if ((vType == null) || !(typeof(IList).IsAssignableFrom(vType) || Array.Exists(vType.GetProperties(), vProp => vProp.IsDefined(typeof(StoredAttribute), true))))
                                     throw new NullReferenceException(
-                                        "LORVEBEX.Filer.TReader.ReadProperties: Type not found: [" + vPropName + "]");
+                                        "LORVEBEX.Filer.TReader.ReadProperties: Type not found or not stored: [" + vPropName + "]");
 
                                 vItem = Reflection.CreateInstance(vType, aInstance);
 

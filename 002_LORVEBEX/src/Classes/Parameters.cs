@@ -62,12 +62,11 @@ namespace LORVEBEX.Classes
             if (String.IsNullOrEmpty(Name))
                 return "";
 
-            // The cast requires a string value; any other type throws. Quotes inside the value are
-            // not escaped.
+            // A value of any type is written as its text. Quotes inside the value are not escaped.
             if (aCandled)
-                return String.Format("{0}{1}\"{2}\"", Name, aSplitter, (string)Value);
+                return String.Format("{0}{1}\"{2}\"", Name, aSplitter, Value);
             else
-                return String.Format("{0}{1}{2}", Name, aSplitter, (string)Value);
+                return String.Format("{0}{1}{2}", Name, aSplitter, Value);
         }
 
         /// <summary>
@@ -206,8 +205,8 @@ namespace LORVEBEX.Classes
         /// <returns></returns>
         public string GetValueAsString(int aIndex)
         {
-            // Throws when the value is not a string.
-            return (string)(this[aIndex] as TParameter).Value;
+            // A value of another type gives its text.
+            return (this[aIndex] as TParameter).Value?.ToString();
         }
 
         /// <summary>
@@ -217,7 +216,7 @@ namespace LORVEBEX.Classes
         /// <returns></returns>
         public string GetValueAsString(string aName)
         {
-            return (string)GetValueByNameOrDefault(aName, "");
+            return GetValueByNameOrDefault(aName, "")?.ToString();
         }
 
         /// <summary>

@@ -543,12 +543,13 @@ namespace LORVEBEX.Classes {
 		/// <param name="aNewIndex">New position of the object</param>
 		/// <returns>True, if the object was successfully moved</returns>
 		public virtual bool Move(int aIndex, int aNewIndex) {
-			// Unlike Add and Remove, this fires no events and calls no naming or DestroyObject.
+			// Unlike Add and Remove, this fires no events and calls no naming or DestroyObject, and
+			// the item only changes place in the internal list, so a keyed subclass keeps its key.
 			// aNewIndex is a position in the list after removal: moving index 0 to 2 in [a,b,c,d]
 			// gives [b,c,a,d].
 			if (aIndex < 0) return false;
 			object lInstance = this[aIndex];
-			DoRemove(aIndex, lInstance);
+			mList.RemoveAt(aIndex);
 			DoAdd(aNewIndex, lInstance);
 			Modified = true;
 			return true;

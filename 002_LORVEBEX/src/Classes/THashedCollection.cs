@@ -147,7 +147,7 @@ namespace LORVEBEX.Classes
             if (HashTable.Contains(FInstanceKey))
                 HashTable.Remove(FInstanceKey);
 
-            base.DoRemove(aIndex, FInstanceKey);
+            base.DoRemove(aIndex, aInstance);
         }
 
         #endregion

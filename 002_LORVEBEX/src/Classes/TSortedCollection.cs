@@ -141,7 +141,7 @@ namespace LORVEBEX.Classes
             if (SortedList.Contains(FInstanceKey))
                 SortedList.Remove(FInstanceKey);
 
-            base.DoRemove(aIndex, FInstanceKey);
+            base.DoRemove(aIndex, aInstance);
         }
 
         #endregion

@@ -378,9 +378,10 @@ namespace LORVEBEX.Parser
 			int aPos = Position;
 			if (FindIdent())
             {
+				int mStart = Position;
 				mPosition++;
 				while (IsIdentCharEx()) mPosition++;
-				return Data.Substring(aPos, (Position - aPos));
+				return Data.Substring(mStart, (Position - mStart));
 			}
 			mPosition = aPos;
 			return string.Empty;
@@ -391,9 +392,10 @@ namespace LORVEBEX.Parser
 			int aPos = Position;
 			if (FindDigit())
 			{
+				int mStart = Position;
 				mPosition++;
 				while (IsDigitChar()) mPosition++;
-				return Data.Substring(aPos, (Position - aPos));
+				return Data.Substring(mStart, (Position - mStart));
 			}
 			mPosition = aPos;
 			return string.Empty;
@@ -427,7 +429,8 @@ namespace LORVEBEX.Parser
 			int mBalance = 0;
 			while (IsNotEof())
 			{
-				mWhat = FindFirstChar("}{", EExceptionKind.peNoException);
+				// A value left unclosed raises instead of scanning the same place forever.
+				mWhat = FindFirstChar("}{", EExceptionKind.peBracketIsExpected);
 				switch (mWhat)
 				{
 					case 0: FindToken("}"); SkipToken(); mBalance--; break;
