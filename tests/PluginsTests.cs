@@ -21,6 +21,9 @@ namespace LORVEBEX.Tests
 
 			// Global.PluginLibraries, read by a program, finds the library under the program's Plugins folder.
 			Assert.Equal("Demo.TShape", HostProgram.Run(lDir, "static class P { static void Main() { System.Console.Write(LORVEBEX.Global.PluginLibraries[0].ExportableTypes[0].FullName); } }", "LORVEBEX.dll"));
+
+			// A library kept in Global.Libraries by its file name alone loads its assembly once when read.
+			Assert.Equal("Demo 1", HostProgram.Run(lDir, "static class P { static void Main() { var l = new LORVEBEX.Plugins.TPluginLibrary(@\"" + Path.Combine(lDir, "Plugins", "Demo", "Demo.dll") + "\"); LORVEBEX.Global.Libraries.Add(l); LORVEBEX.Global.Libraries.LoadPluginLibraries(); System.Console.Write(l.AssemblyName + \" \" + LORVEBEX.Global.Libraries.Count); } }", "LORVEBEX.dll"));
 		}
 	}
 }

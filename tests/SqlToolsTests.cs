@@ -41,5 +41,17 @@ namespace LORVEBEX.Tests
 			lDescriptors.Clear();
 			SqlTools.ConnectionDescriptor = null;
 		}
+
+		[Fact]
+		public void StoreTextCanReuseItsCommand()
+		{
+			using (var lCommand = new System.Data.SqlClient.SqlCommand())
+			{
+				for (int i = 0; i < 2; i++)
+					Assert.Throws<System.InvalidOperationException>(() => SqlTools.StoreText(lCommand, "UPDATE T SET C = @aText", "text" + i, false));
+				Assert.Equal(1, lCommand.Parameters.Count);
+				Assert.Equal("text1", lCommand.Parameters["@aText"].Value);
+			}
+		}
 	}
 }

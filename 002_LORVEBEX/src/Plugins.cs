@@ -49,7 +49,14 @@ namespace LORVEBEX
 						return mAssembly; // exit here
 					if (string.IsNullOrEmpty(this.Name))
 						return null;
-					mAssembly = Reflection.LoadAssemblyFromFile(this.Name, true, null);
+					// A library kept in Global.Libraries loads its file here: the loader would find it there by name and ask it again.
+					if (Global.Libraries.IndexByObject(this) >= 0)
+					{
+						mAssembly = Assembly.LoadFrom(this.Name);
+						Reflection.LoadReferencedAssemblies(mAssembly, null);
+					}
+					else
+						mAssembly = Reflection.LoadAssemblyFromFile(this.Name, true, null);
 					return mAssembly;
 				}
 			}
@@ -226,7 +233,12 @@ namespace LORVEBEX
 				{
 					string _FullName = Files.ForceDirectoryName(_Directories[i]) + _Directories[i].Remove(0, aDirectory.Length) + ".dll";
 					if (File.Exists(_FullName))
-						this.Add(this.ForceAssembly(_FullName, aRootPath));
+					{
+						// The file loader may have added the assembly to this collection already (Global.Libraries).
+						Assembly _Assembly = this.ForceAssembly(_FullName, aRootPath);
+						if (this.AssemblyByName(_Assembly.Location) == null)
+							this.Add(_Assembly);
+					}
 				}
 			}
 		}

@@ -62,7 +62,8 @@ namespace LORVEBEX
 
 		public static bool GetServiceStatus(string aName, ref ServiceControllerStatus aStatus)
 		{
-			return Services.GetServiceStatus(Services.GetServiceControllerByName(aName), ref aStatus);
+			using (ServiceController vServiceController = Services.GetServiceControllerByName(aName))
+				return Services.GetServiceStatus(vServiceController, ref aStatus);
 		}
 
 		public static bool GetServiceStatus(ServiceController aServiceController, ref ServiceControllerStatus aStatus, ref EServiceCapacities aCapacity)
@@ -79,7 +80,8 @@ namespace LORVEBEX
 
 		public static bool GetServiceStatus(string aName, ref ServiceControllerStatus aStatus, ref EServiceCapacities aCapacity)
 		{
-			return Services.GetServiceStatus(Services.GetServiceControllerByName(aName), ref aStatus, ref aCapacity);
+			using (ServiceController vServiceController = Services.GetServiceControllerByName(aName))
+				return Services.GetServiceStatus(vServiceController, ref aStatus, ref aCapacity);
 		}
 
 		public static bool StartService(ServiceController aServiceController, int aTimeout)
@@ -94,13 +96,21 @@ namespace LORVEBEX
 				else
 					if (aServiceController.Status == ServiceControllerStatus.Paused)
 						aServiceController.Continue();
-			aServiceController.WaitForStatus(ServiceControllerStatus.Running, new TimeSpan(0, 0, aTimeout));
+			// A service that misses the state within aTimeout makes this method return false.
+			try
+			{
+				aServiceController.WaitForStatus(ServiceControllerStatus.Running, new TimeSpan(0, 0, aTimeout));
+			}
+			catch (System.ServiceProcess.TimeoutException)
+			{
+			}
 			return (aServiceController.Status == ServiceControllerStatus.Running);
 		}
 
 		public static bool StartService(string aName, int aTimeout)
 		{
-			return Services.StartService(Services.GetServiceControllerByName(aName), aTimeout);
+			using (ServiceController vServiceController = Services.GetServiceControllerByName(aName))
+				return Services.StartService(vServiceController, aTimeout);
 		}
 
 		public static bool StopService(ServiceController aServiceController, int aTimeout)
@@ -113,13 +123,20 @@ namespace LORVEBEX
 				return false;
 			if (aServiceController.Status != ServiceControllerStatus.StopPending)
 				aServiceController.Stop();
-			aServiceController.WaitForStatus(ServiceControllerStatus.Stopped, new TimeSpan(0, 0, aTimeout));
+			try
+			{
+				aServiceController.WaitForStatus(ServiceControllerStatus.Stopped, new TimeSpan(0, 0, aTimeout));
+			}
+			catch (System.ServiceProcess.TimeoutException)
+			{
+			}
 			return (aServiceController.Status == ServiceControllerStatus.Stopped);
 		}
 
 		public static bool StopService(string aName, int aTimeout)
 		{
-			return Services.StopService(Services.GetServiceControllerByName(aName), aTimeout);
+			using (ServiceController vServiceController = Services.GetServiceControllerByName(aName))
+				return Services.StopService(vServiceController, aTimeout);
 		}
 
 		public static bool PauseService(ServiceController aServiceController, int aTimeout)
@@ -136,13 +153,20 @@ namespace LORVEBEX
 					return false;
 				aServiceController.Pause();
 			}
-			aServiceController.WaitForStatus(ServiceControllerStatus.Paused, new TimeSpan(0, 0, aTimeout));
+			try
+			{
+				aServiceController.WaitForStatus(ServiceControllerStatus.Paused, new TimeSpan(0, 0, aTimeout));
+			}
+			catch (System.ServiceProcess.TimeoutException)
+			{
+			}
 			return (aServiceController.Status == ServiceControllerStatus.Paused);
 		}
 
 		public static bool PauseService(string aName, int aTimeout)
 		{
-			return Services.PauseService(Services.GetServiceControllerByName(aName), aTimeout);
+			using (ServiceController vServiceController = Services.GetServiceControllerByName(aName))
+				return Services.PauseService(vServiceController, aTimeout);
 		}
 
 		public static bool ContinueService(ServiceController aServiceController, int aTimeout)
@@ -159,13 +183,20 @@ namespace LORVEBEX
 					return false;
 				aServiceController.Continue();
 			}
-			aServiceController.WaitForStatus(ServiceControllerStatus.Running, new TimeSpan(0, 0, aTimeout));
+			try
+			{
+				aServiceController.WaitForStatus(ServiceControllerStatus.Running, new TimeSpan(0, 0, aTimeout));
+			}
+			catch (System.ServiceProcess.TimeoutException)
+			{
+			}
 			return (aServiceController.Status == ServiceControllerStatus.Running);
 		}
 
 		public static bool ContinueService(string aName, int aTimeout)
 		{
-			return Services.ContinueService(Services.GetServiceControllerByName(aName), aTimeout);
+			using (ServiceController vServiceController = Services.GetServiceControllerByName(aName))
+				return Services.ContinueService(vServiceController, aTimeout);
 		}
 	}
 }

@@ -202,7 +202,8 @@ namespace LORVEBEX
 			}
 			public void ForceLoadFromRegistry(string aSolutionValueName, string aConnectionValueName)
 			{
-				this.ForceLoadFromRegistry(this.ForceDefaultRegistryKey(aSolutionValueName), aConnectionValueName);
+				using (RegistryKey vKey = this.ForceDefaultRegistryKey(aSolutionValueName))
+					this.ForceLoadFromRegistry(vKey, aConnectionValueName);
 			}
 			public void ForceLoadFromRegistry(string aSolutionValueName)
 			{
@@ -236,7 +237,8 @@ namespace LORVEBEX
 			}
 			public bool LoadFromRegistry(string aSolutionValueName, string aConnectionValueName)
 			{
-				return this.LoadFromRegistry(this.GetDefaultRegistryKey(aSolutionValueName), aConnectionValueName);
+				using (RegistryKey vKey = this.GetDefaultRegistryKey(aSolutionValueName))
+					return this.LoadFromRegistry(vKey, aConnectionValueName);
 			}
 			public bool LoadFromRegistry(string aSolutionValueName)
 			{
@@ -249,7 +251,8 @@ namespace LORVEBEX
 			}
 			public void ForceSaveToRegistry(string aSolutionValueName, string aConnectionValueName)
 			{
-				this.ForceSaveToRegistry(this.ForceDefaultRegistryKey(aSolutionValueName), aConnectionValueName);
+				using (RegistryKey vKey = this.ForceDefaultRegistryKey(aSolutionValueName))
+					this.ForceSaveToRegistry(vKey, aConnectionValueName);
 			}
 			public void ForceSaveToRegistry(string aSolutionValueName)
 			{
@@ -670,8 +673,9 @@ namespace LORVEBEX
 			try
 			{
 				aSqlCommand.CommandText = aCommand;
-				// The parameter is added without clearing the old ones, so reusing the same
-				// command adds a second @aText and makes the call fail.
+				// The @aText of an earlier call on the same command is replaced; other parameters stay.
+				if (aSqlCommand.Parameters.Contains("@aText"))
+					aSqlCommand.Parameters.RemoveAt("@aText");
 				aSqlCommand.Parameters.Add(new SqlParameter("@aText", aText));
 				result = aSqlCommand.ExecuteNonQuery();
 			}
