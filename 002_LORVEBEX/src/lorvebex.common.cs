@@ -643,6 +643,15 @@ namespace LORVEBEX
             }
 
 
+            /// <summary>
+            /// Only a type with stored properties or a list is created from a name in the text.
+            /// </summary>
+            private static bool IsStoredType(Type aType)
+            {
+                return typeof(IList).IsAssignableFrom(aType) || Array.Exists(aType.GetProperties(), vProp => vProp.IsDefined(typeof(StoredAttribute), true));
+            }
+
+
             #region Special Methods
             /// <summary>
             /// Deserializes the LORVEBEX-data from source string and automatically creates the object of the required type.
@@ -666,7 +675,7 @@ namespace LORVEBEX
                 vType = Reflection.FindType(vTypeName, aRootPath);
 
                 // Only a type with stored properties or a list is created, so the text cannot make any other type.
-                if ((vType == null) || !(typeof(IList).IsAssignableFrom(vType) || Array.Exists(vType.GetProperties(), vProp => vProp.IsDefined(typeof(StoredAttribute), true))))
+                if ((vType == null) || !IsStoredType(vType))
                     throw new System.InvalidOperationException("LORVEBEX.Filer.TReader: class [" + vTypeName + "] not found or not stored.");
 
 
@@ -813,7 +822,7 @@ namespace LORVEBEX
                             if (!TypInfo.IsPropExists(aInstance, vPropName))
                             {
                                 vType = Reflection.FindType(vPropName, aRootPath);
-                                if ((vType == null) || !(typeof(IList).IsAssignableFrom(vType) || Array.Exists(vType.GetProperties(), vProp => vProp.IsDefined(typeof(StoredAttribute), true))))
+                                if ((vType == null) || !IsStoredType(vType))
                                     throw new NullReferenceException(
                                         "LORVEBEX.Filer.TReader.ReadProperties: Type not found or not stored: [" + vPropName + "]");
 
