@@ -128,14 +128,14 @@ namespace LORVEBEX
 			}
 			public void LoadDefaultProperties()
 			{
-				string text = null;
-				if (!SqlTools.GetFirstLocalSqlServerName(ref text))
+				string vServerName = null;
+				if (!SqlTools.GetFirstLocalSqlServerName(ref vServerName))
 				{
-					text = "MSDE";
+					vServerName = "MSDE";
 				}
 				// Uses the first local instance name found, or "MSDE" if there is none. Assigning
 				// through ConnectionString stores the value encrypted.
-				this.LoadDefaultProperties(text);
+				this.LoadDefaultProperties(vServerName);
 			}
 		}
 		public class TConnectionDescriptors : TCollection
@@ -487,10 +487,10 @@ namespace LORVEBEX
 		{
 			TParameters tParameters = new TParameters();
 			tParameters.Import(aConnectionString, ';', '=');
-			int num = tParameters.IndexByName("Provider");
-			if (num >= 0)
+			int vProviderIndex = tParameters.IndexByName("Provider");
+			if (vProviderIndex >= 0)
 			{
-				tParameters.Remove(num);
+				tParameters.Remove(vProviderIndex);
 			}
 			string aValueDelimiter = ";";
 			string aIdentifierDelimiter = "=";
@@ -628,22 +628,22 @@ namespace LORVEBEX
 			else
 			{
 				MemoryStream memoryStream = new MemoryStream();
-				int num = 0;
+				int vReadCount = 0;
 				if (!aSqlDataReader.IsDBNull(0))
 				{
-					long num2 = 0L;
+					long vOffset = 0L;
 					// Reads the first column in 8 KB chunks. A read shorter than the buffer marks
 					// the end, so a 20000-byte blob is read as 8192, 8192 and 3616 bytes.
-					int num3 = 8192;
-					byte[] array = new byte[num3];
-					num = (int)aSqlDataReader.GetBytes(0, num2, array, 0, num3);
-					while (num == num3)
+					int vChunkSize = 8192;
+					byte[] vBuffer = new byte[vChunkSize];
+					vReadCount = (int)aSqlDataReader.GetBytes(0, vOffset, vBuffer, 0, vChunkSize);
+					while (vReadCount == vChunkSize)
 					{
-						memoryStream.Write(array, 0, num);
-						num2 += (long)num;
-						num = (int)aSqlDataReader.GetBytes(0, num2, array, 0, num3);
+						memoryStream.Write(vBuffer, 0, vReadCount);
+						vOffset += (long)vReadCount;
+						vReadCount = (int)aSqlDataReader.GetBytes(0, vOffset, vBuffer, 0, vChunkSize);
 					}
-					memoryStream.Write(array, 0, num);
+					memoryStream.Write(vBuffer, 0, vReadCount);
 				}
 				result = memoryStream.ToArray();
 			}
@@ -751,11 +751,11 @@ namespace LORVEBEX
 				{
 					while (sqlDataReader.Read())
 					{
-						string text = sqlDataReader.GetString(0);
+						string vDatabase = sqlDataReader.GetString(0);
 						// The four system databases are left out of the list.
-						if (!SqlTools.IsSystemDatabase(text))
+						if (!SqlTools.IsSystemDatabase(vDatabase))
 						{
-							aResult.Add(text);
+							aResult.Add(vDatabase);
 						}
 					}
 				}
