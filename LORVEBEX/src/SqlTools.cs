@@ -473,12 +473,10 @@ namespace LORVEBEX
 			string[] localSqlServerList = SqlTools.GetLocalSqlServerList();
 			for (int i = 0; i < localSqlServerList.Length; i++)
 			{
-				string b = localSqlServerList[i];
 				// The comparison is ordinal and case-sensitive.
-				if (b.Equals(aName))
+				if (localSqlServerList[i].Equals(aName))
 				{
-					bool result = true;
-					return result;
+					return true;
 				}
 			}
 			return false;
@@ -492,11 +490,9 @@ namespace LORVEBEX
 			{
 				tParameters.Remove(vProviderIndex);
 			}
-			string aValueDelimiter = ";";
-			string aIdentifierDelimiter = "=";
 			// A 300-second connect timeout is always appended. The keywords are rebuilt in order
 			// without the provider entry.
-			return tParameters.Export(aValueDelimiter, aIdentifierDelimiter) + ";Connect Timeout=300";
+			return tParameters.Export(";", "=") + ";Connect Timeout=300";
 		}
 		public static DbException ExecuteNonQuery(SqlCommand aSqlCommand)
 		{
@@ -640,7 +636,7 @@ namespace LORVEBEX
 					while (vReadCount == vChunkSize)
 					{
 						memoryStream.Write(vBuffer, 0, vReadCount);
-						vOffset += (long)vReadCount;
+						vOffset += vReadCount;
 						vReadCount = (int)aSqlDataReader.GetBytes(0, vOffset, vBuffer, 0, vChunkSize);
 					}
 					memoryStream.Write(vBuffer, 0, vReadCount);
