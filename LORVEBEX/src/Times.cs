@@ -55,9 +55,9 @@ namespace LORVEBEX
 			{
 				' '
 			};
-			string[] array = value.Split(separator);
+			string[] vFields = value.Split(separator);
 			bool result;
-			if (array.Length != 5)
+			if (vFields.Length != 5)
 			{
 				result = false;
 			}
@@ -65,8 +65,8 @@ namespace LORVEBEX
 			{
 				// IndexOf returns -1 when the name is missing, so a result of 0 or less means the
 				// month was not recognised.
-				int num = 1 + Strings.IndexOf(Constants.ShortMonthNames, array[1]);
-				if (num <= 0)
+				int vMonth = 1 + Strings.IndexOf(Constants.ShortMonthNames, vFields[1]);
+				if (vMonth <= 0)
 				{
 					result = false;
 				}
@@ -74,18 +74,18 @@ namespace LORVEBEX
 				{
 					// The fields are rebuilt as "field4 field5.month.field3", so the field order
 					// matters to DateTime.Parse.
-					string text = string.Format("{0} {1}.{2}.{3}", new object[]
+					string vDateTimeText = string.Format("{0} {1}.{2}.{3}", new object[]
 					{
-						array[3],
-						array[4],
-						num.ToString(),
-						array[2]
+						vFields[3],
+						vFields[4],
+						vMonth.ToString(),
+						vFields[2]
 					});
 					try
 					{
 						// DateTime.Parse uses the current culture, so whether this text parses can
 						// depend on the machine's settings.
-						aResult = DateTime.Parse(text);
+						aResult = DateTime.Parse(vDateTimeText);
 					}
 					catch (FormatException)
 					{
@@ -118,10 +118,10 @@ namespace LORVEBEX
 		/// </summary>
 		public static bool TryParseDateAndTime_A(string aDateYYYYMMDD, string aTimeHHNNSS, ref DateTime aDateTime)
 		{
-			string text = aDateYYYYMMDD.Trim();
-			string text2 = aTimeHHNNSS.Trim();
+			string vDate = aDateYYYYMMDD.Trim();
+			string vTime = aTimeHHNNSS.Trim();
 			bool result;
-			if (text.Length != 8 || text2.Length != 6)
+			if (vDate.Length != 8 || vTime.Length != 6)
 			{
 				result = false;
 			}
@@ -130,7 +130,7 @@ namespace LORVEBEX
 				try
 				{
 					// A part out of range, such as month 13, returns false like a non-digit.
-					aDateTime = new DateTime(int.Parse(text.Substring(0, 4)), int.Parse(text.Substring(4, 2)), int.Parse(text.Substring(6, 2)), int.Parse(text2.Substring(0, 2)), int.Parse(text2.Substring(2, 2)), int.Parse(text2.Substring(4, 2)));
+					aDateTime = new DateTime(int.Parse(vDate.Substring(0, 4)), int.Parse(vDate.Substring(4, 2)), int.Parse(vDate.Substring(6, 2)), int.Parse(vTime.Substring(0, 2)), int.Parse(vTime.Substring(2, 2)), int.Parse(vTime.Substring(4, 2)));
 				}
 				catch (Exception e) when (e is FormatException || e is ArgumentOutOfRangeException)
 				{
@@ -146,10 +146,10 @@ namespace LORVEBEX
 		/// </summary>
 		public static bool TryParseDateAndTime_B(string aDate_MM_DD_YYYY, string aTime_HH_NN_SS, ref DateTime aDateTime)
 		{
-			string text = aDate_MM_DD_YYYY.Trim();
-			string text2 = aTime_HH_NN_SS.Trim();
+			string vDate = aDate_MM_DD_YYYY.Trim();
+			string vTime = aTime_HH_NN_SS.Trim();
 			bool result;
-			if (text.Length != 10 || text2.Length != 8)
+			if (vDate.Length != 10 || vTime.Length != 8)
 			{
 				result = false;
 			}
@@ -158,7 +158,7 @@ namespace LORVEBEX
 				try
 				{
 					// As in the other parsers, an out-of-range value returns false.
-					aDateTime = new DateTime(int.Parse(text.Substring(6, 4)), int.Parse(text.Substring(0, 2)), int.Parse(text.Substring(3, 2)), int.Parse(text2.Substring(0, 2)), int.Parse(text2.Substring(3, 2)), int.Parse(text2.Substring(6, 2)));
+					aDateTime = new DateTime(int.Parse(vDate.Substring(6, 4)), int.Parse(vDate.Substring(0, 2)), int.Parse(vDate.Substring(3, 2)), int.Parse(vTime.Substring(0, 2)), int.Parse(vTime.Substring(3, 2)), int.Parse(vTime.Substring(6, 2)));
 				}
 				catch (Exception e) when (e is FormatException || e is ArgumentOutOfRangeException)
 				{
@@ -174,10 +174,10 @@ namespace LORVEBEX
 		/// </summary>
 		public static bool TryParseDateAndTime_C(string aDate_DD_MM_YYYY, string aTime_HH_NN_SS, ref DateTime aDateTime)
 		{
-			string text = aDate_DD_MM_YYYY.Trim();
-			string text2 = aTime_HH_NN_SS.Trim();
+			string vDate = aDate_DD_MM_YYYY.Trim();
+			string vTime = aTime_HH_NN_SS.Trim();
 			bool result;
-			if (text.Length != 10 || text2.Length != 8)
+			if (vDate.Length != 10 || vTime.Length != 8)
 			{
 				result = false;
 			}
@@ -185,7 +185,7 @@ namespace LORVEBEX
 			{
 				try
 				{
-					aDateTime = new DateTime(int.Parse(text.Substring(6, 4)), int.Parse(text.Substring(3, 2)), int.Parse(text.Substring(0, 2)), int.Parse(text2.Substring(0, 2)), int.Parse(text2.Substring(3, 2)), int.Parse(text2.Substring(6, 2)));
+					aDateTime = new DateTime(int.Parse(vDate.Substring(6, 4)), int.Parse(vDate.Substring(3, 2)), int.Parse(vDate.Substring(0, 2)), int.Parse(vTime.Substring(0, 2)), int.Parse(vTime.Substring(3, 2)), int.Parse(vTime.Substring(6, 2)));
 				}
 				catch (Exception e) when (e is FormatException || e is ArgumentOutOfRangeException)
 				{
