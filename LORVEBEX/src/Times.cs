@@ -13,7 +13,7 @@ namespace LORVEBEX
 		{
 			// An int covers seconds only up to early 2038, and negative values give dates before
 			// 1970.
-			return Times.UnixZeroDateTime().Add(TimeSpan.FromSeconds((double)aUnixDateTime));
+			return Times.UnixZeroDateTime().Add(TimeSpan.FromSeconds(aUnixDateTime));
 		}
 		public static int DateTimeToUnix(DateTime aDateTime)
 		{
@@ -50,12 +50,7 @@ namespace LORVEBEX
 		/// </summary>
 		public static bool TryParseLongDataTimeString(string aDateTime, ref DateTime aResult)
 		{
-			string value = aDateTime;
-			char[] separator = new char[]
-			{
-				' '
-			};
-			string[] vFields = value.Split(separator);
+			string[] vFields = aDateTime.Split(' ');
 			bool result;
 			if (vFields.Length != 5)
 			{
