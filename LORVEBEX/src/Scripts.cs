@@ -64,15 +64,15 @@ namespace LORVEBEX
     public static int GetLanguageImageIndex(ELanguage aELanguage) 
     {
       if      (aELanguage==ELanguage.CSharp) 
-        return 182;
+        return ImageIndexes.CSharp;
       else if (aELanguage==ELanguage.Cpp) 
-        return 181;
+        return ImageIndexes.CPP;
       else if (aELanguage==ELanguage.VBScript) 
-        return 180;
+        return ImageIndexes.VBScript;
       else if (aELanguage==ELanguage.JScript) 
-        return 183;
+        return ImageIndexes.JScript;
 
-      return -1;
+      return ImageIndexes.Empty;
     }
 
     /// <summary>
