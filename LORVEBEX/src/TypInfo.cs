@@ -481,7 +481,7 @@ namespace LORVEBEX
 			protected override object GetService(System.Type aServiceType)
 			{
 				if (aServiceType == typeof(ITypeDescriptorFilterService))
-					return (ITypeDescriptorFilterService)this;
+					return this;
 				return base.GetService(aServiceType);
 			}
 
