@@ -956,19 +956,19 @@ namespace LORVEBEX
 		{
 			if (aAngle == EAngles.A0)
 			{
-				aGraphics.DrawImageUnscaled(Global.TinyImageList.Images[39], aPoint.X - Tools.Div(Global.TinyImageList.ImageSize.Width, 2), aPoint.Y + 1);
+				aGraphics.DrawImageUnscaled(Global.TinyImageList.Images[TinyImageIndexes.FlatArrow0], aPoint.X - Tools.Div(Global.TinyImageList.ImageSize.Width, 2), aPoint.Y + 1);
 			}
 			else if (aAngle == EAngles.A90)
 			{
-				aGraphics.DrawImageUnscaled(Global.TinyImageList.Images[40], aPoint.X - Global.TinyImageList.ImageSize.Width, aPoint.Y - Tools.Div(Global.TinyImageList.ImageSize.Height, 2));
+				aGraphics.DrawImageUnscaled(Global.TinyImageList.Images[TinyImageIndexes.FlatArrow90], aPoint.X - Global.TinyImageList.ImageSize.Width, aPoint.Y - Tools.Div(Global.TinyImageList.ImageSize.Height, 2));
 			}
 			else if (aAngle == EAngles.A180)
 			{
-				aGraphics.DrawImageUnscaled(Global.TinyImageList.Images[41], aPoint.X - Tools.Div(Global.TinyImageList.ImageSize.Width, 2), aPoint.Y - Global.TinyImageList.ImageSize.Height);
+				aGraphics.DrawImageUnscaled(Global.TinyImageList.Images[TinyImageIndexes.FlatArrow180], aPoint.X - Tools.Div(Global.TinyImageList.ImageSize.Width, 2), aPoint.Y - Global.TinyImageList.ImageSize.Height);
 			}
 			else if (aAngle == EAngles.A270)
 			{
-				aGraphics.DrawImageUnscaled(Global.TinyImageList.Images[42], aPoint.X + 1, aPoint.Y - Tools.Div(Global.TinyImageList.ImageSize.Height, 2));
+				aGraphics.DrawImageUnscaled(Global.TinyImageList.Images[TinyImageIndexes.FlatArrow270], aPoint.X + 1, aPoint.Y - Tools.Div(Global.TinyImageList.ImageSize.Height, 2));
 			}
 		}
 
