@@ -474,10 +474,10 @@ namespace LORVEBEX
 			IntPtr lHBmp, lPrevBmp;
 			lHDC = User32.GetDC(User32.GetDesktopWindow());
 			lHDCTarget = Gdi32.CreateCompatibleDC(lHDC);
-			// Metrics 0 and 1 are the primary screen's width and height, so only the primary
-			// screen is captured.
-			lSize.Width = User32.GetSystemMetrics(0);
-			lSize.Height = User32.GetSystemMetrics(1);
+			// SM_CXSCREEN and SM_CYSCREEN are the primary screen's width and height, so only the
+			// primary screen is captured.
+			lSize.Width = User32.GetSystemMetrics(User32.SM_CXSCREEN);
+			lSize.Height = User32.GetSystemMetrics(User32.SM_CYSCREEN);
 			lHBmp = Gdi32.CreateCompatibleBitmap(lHDC, lSize.Width, lSize.Height);
 			if (lHBmp != IntPtr.Zero)
 			{
