@@ -482,7 +482,7 @@ namespace LORVEBEX
 			if (lHBmp != IntPtr.Zero)
 			{
 				lPrevBmp = Gdi32.SelectObject(lHDCTarget, lHBmp);
-				Gdi32.BitBlt(lHDCTarget, 0, 0, lSize.Width, lSize.Height, lHDC, 0, 0, (int)0x00CC0020);
+				Gdi32.BitBlt(lHDCTarget, 0, 0, lSize.Width, lSize.Height, lHDC, 0, 0, 0x00CC0020);
 				// The earlier bitmap is selected back in before the DC is deleted. Otherwise lHBmp
 				// would still be selected into that DC.
 				Gdi32.SelectObject(lHDCTarget, lPrevBmp);
@@ -698,8 +698,7 @@ namespace LORVEBEX
 			{
 				System.Windows.Forms.PaintEventArgs lPaintArgs = new System.Windows.Forms.PaintEventArgs(lControlGraphics, aControl.ClientRectangle);
 				(aControl as IPainted).Paint(aControl, lPaintArgs);
-				Bitmap lResultBitmap = Graphics.CreateBitmapFromGraphics(lPaintArgs.Graphics, aControl.ClientRectangle);
-				return lResultBitmap;
+				return Graphics.CreateBitmapFromGraphics(lPaintArgs.Graphics, aControl.ClientRectangle);
 			}
 		}
 
@@ -1078,8 +1077,7 @@ namespace LORVEBEX
 				System.Runtime.InteropServices.Marshal.Copy(lSourceData.Scan0, lSourceBytes, 0, lSourceLength);
 				// The output is packed row after row with no padding, aWidth * aHeight *
 				// lBytePerPixel bytes.
-				int lLength = aWidth * aHeight * lBytePerPixel;
-				byte[] lBytes = new byte[lLength];
+				byte[] lBytes = new byte[aWidth * aHeight * lBytePerPixel];
 				int lDestinationPos = 0;
 				for (int Y = aY; Y < aY + aHeight; Y++)
 				{
