@@ -452,17 +452,17 @@ namespace LORVEBEX
 			// the copy.
 			IntPtr hdcDestination = aGraphics.GetHdc();
 			IntPtr hdcMemory = Gdi32.CreateCompatibleDC(hdcDestination);
-			IntPtr aHBitmap = Gdi32.CreateCompatibleBitmap(hdcDestination, aRectangle.Width, aRectangle.Height);
-			IntPtr lPrevBitmap = Gdi32.SelectObject(hdcMemory, aHBitmap);
+			IntPtr lHBitmap = Gdi32.CreateCompatibleBitmap(hdcDestination, aRectangle.Width, aRectangle.Height);
+			IntPtr lPrevBitmap = Gdi32.SelectObject(hdcMemory, lHBitmap);
 			// 0x00CC0020 is SRCCOPY. This copies the area of the source DC, starting at the
 			// rectangle's corner, to the memory bitmap at 0,0.
 			Gdi32.BitBlt(hdcMemory, 0, 0, aRectangle.Width, aRectangle.Height, hdcDestination, aRectangle.X, aRectangle.Y, 0x00CC0020);
 			// The earlier bitmap is selected back in first. FromHbitmap produces a GDI+ copy, so
 			// the GDI bitmap and the DC can be deleted right after.
 			Gdi32.SelectObject(hdcMemory, lPrevBitmap);
-			Bitmap result = Image.FromHbitmap(aHBitmap);
+			Bitmap result = Image.FromHbitmap(lHBitmap);
 			Gdi32.DeleteDC(hdcMemory);
-			Gdi32.DeleteObject(aHBitmap);
+			Gdi32.DeleteObject(lHBitmap);
 			aGraphics.ReleaseHdc(hdcDestination);
 			return result;
 		}
@@ -975,10 +975,10 @@ namespace LORVEBEX
 		{
 			// sqrt(2)/2 scales the sine and cosine so each reaches 1 at 45 degrees before being
 			// clamped. Value 0 gives blue, 0.5 gives green and 1 gives red.
-			double eSqrt1Per2Pi = System.Math.Sqrt(2) / 2;
+			double lSqrt1Per2 = System.Math.Sqrt(2) / 2;
 			double X = aValue * System.Math.PI;
-			aG = (float)Tools.GetInbound(System.Math.Sin(X) / eSqrt1Per2Pi, 0d, 1d);
-			X = System.Math.Cos(X) / eSqrt1Per2Pi;
+			aG = (float)Tools.GetInbound(System.Math.Sin(X) / lSqrt1Per2, 0d, 1d);
+			X = System.Math.Cos(X) / lSqrt1Per2;
 			aR = (float)Tools.GetInbound(-X, 0d, 1d);
 			aB = (float)Tools.GetInbound(X, 0d, 1d);
 		}
