@@ -140,11 +140,11 @@ namespace LORVEBEX.Windows
         /// </summary>
         public static Boolean EnableWindows(Int32 aThreadID)
         {
-            User32   obj = new User32();
-            EnumWindows_Callback IWindows_Callback = new EnumWindows_Callback(obj.EnableWindows_Callback);
+            User32   locInstance = new User32();
+            EnumWindows_Callback locCallback = new EnumWindows_Callback(locInstance.EnableWindows_Callback);
 
             Object locParam = null;
-            return EnumThreadWindows(aThreadID, IWindows_Callback, ref locParam);
+            return EnumThreadWindows(aThreadID, locCallback, ref locParam);
         }
 
         public static Boolean EnableWindows()
@@ -160,11 +160,11 @@ namespace LORVEBEX.Windows
 
         public static Boolean DisableWindows( Int32 aThreadID )
         {
-            User32   obj = new User32();
-            EnumWindows_Callback IWindows_Callback = new EnumWindows_Callback(obj.DisableWindows_Callback);
+            User32   locInstance = new User32();
+            EnumWindows_Callback locCallback = new EnumWindows_Callback(locInstance.DisableWindows_Callback);
 
             Object locParam = null;
-            return EnumThreadWindows(aThreadID, IWindows_Callback, ref locParam);
+            return EnumThreadWindows(aThreadID, locCallback, ref locParam);
         }
 
         public static Boolean DisableWindows()
@@ -184,12 +184,12 @@ namespace LORVEBEX.Windows
         /// </summary>
         public static Boolean EnumChildWindows( Int32 aThreadID, ArrayList aHandles )
         {
-            User32   obj = new User32();
-            EnumWindows_Callback IWindows_Callback = new EnumWindows_Callback(obj.EnumChildWindows_Callback);
+            User32   locInstance = new User32();
+            EnumWindows_Callback locCallback = new EnumWindows_Callback(locInstance.EnumChildWindows_Callback);
 
             Object locParam;
             locParam = aHandles;
-            return EnumThreadWindows(aThreadID, IWindows_Callback, ref locParam);
+            return EnumThreadWindows(aThreadID, locCallback, ref locParam);
         }
 
         public static Boolean EnumChildWindows( ArrayList aHandles )
