@@ -904,13 +904,13 @@ namespace LORVEBEX
 			// The leave angle is turned into the clockwise turn that brings the leave side into the
 			// position the private router expects. Adding 3240 * 4 * 100 keeps that value inside
 			// the enum's range when the subtraction goes below zero.
-			EAngles lAngle = (EAngles)(3240 * 100 - (int)aLeaveAngle);
+			EAngles lAngle = (EAngles)((int)EAngles.A90 - (int)aLeaveAngle);
 			if ((int)lAngle < 0) { lAngle = (EAngles)(3240 * 4 * 100 + (int)lAngle); }
 			// The entry angle is turned by the same amount, then wrapped back into the range from
-			// 0 to 3 * 3240 * 100, so both ends stay in one frame.
+			// 0 to A270, so both ends stay in one frame.
 			aEntryAngle = (EAngles)((int)aEntryAngle + (int)lAngle);
 			if ((int)aEntryAngle < 0) { aEntryAngle = (EAngles)(3240 * 4 * 100 + (int)aEntryAngle); }
-			else if ((int)aEntryAngle > 3 * 3240 * 100) { aEntryAngle = (EAngles)((int)aEntryAngle - 3240 * 4 * 100); }
+			else if ((int)aEntryAngle > (int)EAngles.A270) { aEntryAngle = (EAngles)((int)aEntryAngle - 3240 * 4 * 100); }
 			// The private router has no case for an entry at A180. Such a route is mirrored on Y
 			// around the leave point, so it becomes an A0 entry, and is mirrored back afterwards.
 			if (aEntryAngle == EAngles.A180)
