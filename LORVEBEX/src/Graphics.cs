@@ -452,17 +452,17 @@ namespace LORVEBEX
 			// the copy.
 			IntPtr hdcDestination = aGraphics.GetHdc();
 			IntPtr hdcMemory = Gdi32.CreateCompatibleDC(hdcDestination);
-			IntPtr aHBitmap = Gdi32.CreateCompatibleBitmap(hdcDestination, aRectangle.Width, aRectangle.Height);
-			IntPtr lPrevBitmap = Gdi32.SelectObject(hdcMemory, aHBitmap);
+			IntPtr lHBitmap = Gdi32.CreateCompatibleBitmap(hdcDestination, aRectangle.Width, aRectangle.Height);
+			IntPtr lPrevBitmap = Gdi32.SelectObject(hdcMemory, lHBitmap);
 			// 0x00CC0020 is SRCCOPY. This copies the area of the source DC, starting at the
 			// rectangle's corner, to the memory bitmap at 0,0.
 			Gdi32.BitBlt(hdcMemory, 0, 0, aRectangle.Width, aRectangle.Height, hdcDestination, aRectangle.X, aRectangle.Y, 0x00CC0020);
 			// The earlier bitmap is selected back in first. FromHbitmap produces a GDI+ copy, so
 			// the GDI bitmap and the DC can be deleted right after.
 			Gdi32.SelectObject(hdcMemory, lPrevBitmap);
-			Bitmap result = Image.FromHbitmap(aHBitmap);
+			Bitmap result = Image.FromHbitmap(lHBitmap);
 			Gdi32.DeleteDC(hdcMemory);
-			Gdi32.DeleteObject(aHBitmap);
+			Gdi32.DeleteObject(lHBitmap);
 			aGraphics.ReleaseHdc(hdcDestination);
 			return result;
 		}
@@ -474,15 +474,15 @@ namespace LORVEBEX
 			IntPtr lHBmp, lPrevBmp;
 			lHDC = User32.GetDC(User32.GetDesktopWindow());
 			lHDCTarget = Gdi32.CreateCompatibleDC(lHDC);
-			// Metrics 0 and 1 are the primary screen's width and height, so only the primary
-			// screen is captured.
-			lSize.Width = User32.GetSystemMetrics(0);
-			lSize.Height = User32.GetSystemMetrics(1);
+			// SM_CXSCREEN and SM_CYSCREEN are the primary screen's width and height, so only the
+			// primary screen is captured.
+			lSize.Width = User32.GetSystemMetrics(User32.SM_CXSCREEN);
+			lSize.Height = User32.GetSystemMetrics(User32.SM_CYSCREEN);
 			lHBmp = Gdi32.CreateCompatibleBitmap(lHDC, lSize.Width, lSize.Height);
 			if (lHBmp != IntPtr.Zero)
 			{
 				lPrevBmp = Gdi32.SelectObject(lHDCTarget, lHBmp);
-				Gdi32.BitBlt(lHDCTarget, 0, 0, lSize.Width, lSize.Height, lHDC, 0, 0, (int)0x00CC0020);
+				Gdi32.BitBlt(lHDCTarget, 0, 0, lSize.Width, lSize.Height, lHDC, 0, 0, 0x00CC0020);
 				// The earlier bitmap is selected back in before the DC is deleted. Otherwise lHBmp
 				// would still be selected into that DC.
 				Gdi32.SelectObject(lHDCTarget, lPrevBmp);
@@ -698,8 +698,7 @@ namespace LORVEBEX
 			{
 				System.Windows.Forms.PaintEventArgs lPaintArgs = new System.Windows.Forms.PaintEventArgs(lControlGraphics, aControl.ClientRectangle);
 				(aControl as IPainted).Paint(aControl, lPaintArgs);
-				Bitmap lResultBitmap = Graphics.CreateBitmapFromGraphics(lPaintArgs.Graphics, aControl.ClientRectangle);
-				return lResultBitmap;
+				return Graphics.CreateBitmapFromGraphics(lPaintArgs.Graphics, aControl.ClientRectangle);
 			}
 		}
 
@@ -905,13 +904,13 @@ namespace LORVEBEX
 			// The leave angle is turned into the clockwise turn that brings the leave side into the
 			// position the private router expects. Adding 3240 * 4 * 100 keeps that value inside
 			// the enum's range when the subtraction goes below zero.
-			EAngles lAngle = (EAngles)(3240 * 100 - (int)aLeaveAngle);
+			EAngles lAngle = (EAngles)((int)EAngles.A90 - (int)aLeaveAngle);
 			if ((int)lAngle < 0) { lAngle = (EAngles)(3240 * 4 * 100 + (int)lAngle); }
 			// The entry angle is turned by the same amount, then wrapped back into the range from
-			// 0 to 3 * 3240 * 100, so both ends stay in one frame.
+			// 0 to A270, so both ends stay in one frame.
 			aEntryAngle = (EAngles)((int)aEntryAngle + (int)lAngle);
 			if ((int)aEntryAngle < 0) { aEntryAngle = (EAngles)(3240 * 4 * 100 + (int)aEntryAngle); }
-			else if ((int)aEntryAngle > 3 * 3240 * 100) { aEntryAngle = (EAngles)((int)aEntryAngle - 3240 * 4 * 100); }
+			else if ((int)aEntryAngle > (int)EAngles.A270) { aEntryAngle = (EAngles)((int)aEntryAngle - 3240 * 4 * 100); }
 			// The private router has no case for an entry at A180. Such a route is mirrored on Y
 			// around the leave point, so it becomes an A0 entry, and is mirrored back afterwards.
 			if (aEntryAngle == EAngles.A180)
@@ -956,19 +955,19 @@ namespace LORVEBEX
 		{
 			if (aAngle == EAngles.A0)
 			{
-				aGraphics.DrawImageUnscaled(Global.TinyImageList.Images[39], aPoint.X - Tools.Div(Global.TinyImageList.ImageSize.Width, 2), aPoint.Y + 1);
+				aGraphics.DrawImageUnscaled(Global.TinyImageList.Images[TinyImageIndexes.FlatArrow0], aPoint.X - Tools.Div(Global.TinyImageList.ImageSize.Width, 2), aPoint.Y + 1);
 			}
 			else if (aAngle == EAngles.A90)
 			{
-				aGraphics.DrawImageUnscaled(Global.TinyImageList.Images[40], aPoint.X - Global.TinyImageList.ImageSize.Width, aPoint.Y - Tools.Div(Global.TinyImageList.ImageSize.Height, 2));
+				aGraphics.DrawImageUnscaled(Global.TinyImageList.Images[TinyImageIndexes.FlatArrow90], aPoint.X - Global.TinyImageList.ImageSize.Width, aPoint.Y - Tools.Div(Global.TinyImageList.ImageSize.Height, 2));
 			}
 			else if (aAngle == EAngles.A180)
 			{
-				aGraphics.DrawImageUnscaled(Global.TinyImageList.Images[41], aPoint.X - Tools.Div(Global.TinyImageList.ImageSize.Width, 2), aPoint.Y - Global.TinyImageList.ImageSize.Height);
+				aGraphics.DrawImageUnscaled(Global.TinyImageList.Images[TinyImageIndexes.FlatArrow180], aPoint.X - Tools.Div(Global.TinyImageList.ImageSize.Width, 2), aPoint.Y - Global.TinyImageList.ImageSize.Height);
 			}
 			else if (aAngle == EAngles.A270)
 			{
-				aGraphics.DrawImageUnscaled(Global.TinyImageList.Images[42], aPoint.X + 1, aPoint.Y - Tools.Div(Global.TinyImageList.ImageSize.Height, 2));
+				aGraphics.DrawImageUnscaled(Global.TinyImageList.Images[TinyImageIndexes.FlatArrow270], aPoint.X + 1, aPoint.Y - Tools.Div(Global.TinyImageList.ImageSize.Height, 2));
 			}
 		}
 
@@ -976,10 +975,10 @@ namespace LORVEBEX
 		{
 			// sqrt(2)/2 scales the sine and cosine so each reaches 1 at 45 degrees before being
 			// clamped. Value 0 gives blue, 0.5 gives green and 1 gives red.
-			double eSqrt1Per2Pi = System.Math.Sqrt(2) / 2;
+			double lSqrt1Per2 = System.Math.Sqrt(2) / 2;
 			double X = aValue * System.Math.PI;
-			aG = (float)Tools.GetInbound(System.Math.Sin(X) / eSqrt1Per2Pi, 0d, 1d);
-			X = System.Math.Cos(X) / eSqrt1Per2Pi;
+			aG = (float)Tools.GetInbound(System.Math.Sin(X) / lSqrt1Per2, 0d, 1d);
+			X = System.Math.Cos(X) / lSqrt1Per2;
 			aR = (float)Tools.GetInbound(-X, 0d, 1d);
 			aB = (float)Tools.GetInbound(X, 0d, 1d);
 		}
@@ -1078,8 +1077,7 @@ namespace LORVEBEX
 				System.Runtime.InteropServices.Marshal.Copy(lSourceData.Scan0, lSourceBytes, 0, lSourceLength);
 				// The output is packed row after row with no padding, aWidth * aHeight *
 				// lBytePerPixel bytes.
-				int lLength = aWidth * aHeight * lBytePerPixel;
-				byte[] lBytes = new byte[lLength];
+				byte[] lBytes = new byte[aWidth * aHeight * lBytePerPixel];
 				int lDestinationPos = 0;
 				for (int Y = aY; Y < aY + aHeight; Y++)
 				{
