@@ -212,16 +212,16 @@ namespace LORVEBEX
 		private void SetImage(MessageBoxIcon aMessageBoxIcon)
 		{
 			if (aMessageBoxIcon == MessageBoxIcon.Information) {
-				mPictureBox.Image = Tools.LoadImage(Types.EIconSize.Large, 120);
+				mPictureBox.Image = Tools.LoadImage(Types.EIconSize.Large, ImageIndexes.Information);
 			}
 			else if (aMessageBoxIcon == MessageBoxIcon.Question) {
-				mPictureBox.Image = Tools.LoadImage(Types.EIconSize.Large, 98);
+				mPictureBox.Image = Tools.LoadImage(Types.EIconSize.Large, ImageIndexes.Question);
 			}
 			else if (aMessageBoxIcon == MessageBoxIcon.Warning) {
-				mPictureBox.Image = Tools.LoadImage(Types.EIconSize.Large, 97);
+				mPictureBox.Image = Tools.LoadImage(Types.EIconSize.Large, ImageIndexes.Warning);
 			}
 			else if (aMessageBoxIcon == MessageBoxIcon.Error) {
-				mPictureBox.Image = Tools.LoadImage(Types.EIconSize.Large, 110);
+				mPictureBox.Image = Tools.LoadImage(Types.EIconSize.Large, ImageIndexes.Error);
 			}
 			else {
 				mPictureBox.Image = null;
