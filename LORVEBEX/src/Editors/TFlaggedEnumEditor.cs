@@ -11,7 +11,7 @@ namespace LORVEBEX.Editors {
 	/// </summary>
 	public class TFlaggedEnumEditor:UITypeEditor {
 
-		public override object EditValue(ITypeDescriptorContext aITypeDescriptorContext, IServiceProvider vIServiceProvider, object	aValue) {
+		public override object EditValue(ITypeDescriptorContext aITypeDescriptorContext, IServiceProvider aIServiceProvider, object	aValue) {
 			int vHeight;
 			Type vEnumType = null;
 
@@ -20,7 +20,7 @@ namespace LORVEBEX.Editors {
 			if (aITypeDescriptorContext == null
 				|| aITypeDescriptorContext.Instance == null
 				|| aITypeDescriptorContext.PropertyDescriptor == null
-				|| vIServiceProvider == null
+				|| aIServiceProvider == null
 			) {
 				return aValue;
 			}
@@ -45,7 +45,7 @@ namespace LORVEBEX.Editors {
 			}
 			vCheckedListBox.ClientSize = new Size(vCheckedListBox.ClientSize.Width, vHeight * 15);
 	   	
-			IWindowsFormsEditorService vIWindowsFormsEditorService = (IWindowsFormsEditorService) vIServiceProvider.GetService(typeof(IWindowsFormsEditorService));
+			IWindowsFormsEditorService vIWindowsFormsEditorService = (IWindowsFormsEditorService) aIServiceProvider.GetService(typeof(IWindowsFormsEditorService));
 			// The call blocks until the drop-down closes, so the checks are read afterwards.
 			vIWindowsFormsEditorService.DropDownControl(vCheckedListBox);
 			aValue = StdCtrls.CheckedListBoxToEnum(vCheckedListBox, vEnumType);
@@ -53,10 +53,10 @@ namespace LORVEBEX.Editors {
 			return aValue;
 		}
 
-		public override UITypeEditorEditStyle GetEditStyle(ITypeDescriptorContext vITypeDescriptorContext) {
+		public override UITypeEditorEditStyle GetEditStyle(ITypeDescriptorContext aITypeDescriptorContext) {
 			// Without an instance the base style applies.
-			if (vITypeDescriptorContext == null	|| vITypeDescriptorContext.Instance == null) {
-				return base.GetEditStyle(vITypeDescriptorContext);
+			if (aITypeDescriptorContext == null	|| aITypeDescriptorContext.Instance == null) {
+				return base.GetEditStyle(aITypeDescriptorContext);
 			}
 			return UITypeEditorEditStyle.DropDown;
 		}
