@@ -27,13 +27,13 @@ public static class InternetExplorer {
 	public static void WaitFor(object aIE) {
 		// Busy-waits while pumping messages, so the UI keeps responding; the loop never ends if
 		// the state never advances.
-		while ((int)GetReadyState(aIE) < (int)WebBrowserReadyState.Interactive) {
+		while (GetReadyState(aIE) < WebBrowserReadyState.Interactive) {
 			LORVEBEX.Threads.ProcessMessages();
 		}//while
 	}//WaitFor
 
 	public static void WaitForComplete(object aIE) {
-		while ((int)GetReadyState(aIE) < (int)WebBrowserReadyState.Complete) {
+		while (GetReadyState(aIE) < WebBrowserReadyState.Complete) {
 			LORVEBEX.Threads.ProcessMessages();
 		}//while
 	}//WaitForComplete
