@@ -52,22 +52,22 @@ public static class InternetExplorer {
 	}//Show
 
 	public static object CreateDocument(string aHTMLScript) {
-		Type type = Type.GetTypeFromProgID("InternetExplorer.Application");
-		object result = Activator.CreateInstance(type);
-		Navigate(result, "about:blank");
+		Type vIEType = Type.GetTypeFromProgID("InternetExplorer.Application");
+		object vIE = Activator.CreateInstance(vIEType);
+		Navigate(vIE, "about:blank");
 		// Only Interactive is awaited: about:blank is far enough along by then for its document to
 		// accept write.
-		WaitFor(result);
-		object doc = TypInfo.GetProperty(result, "document");
-		TypInfo.InvokeMethod(doc, "write", aHTMLScript);
+		WaitFor(vIE);
+		object vDocument = TypInfo.GetProperty(vIE, "document");
+		TypInfo.InvokeMethod(vDocument, "write", aHTMLScript);
 		// close ends the document stream so the written markup is rendered.
-		TypInfo.InvokeMethod(doc, "close", null);
-		SetAddressBar(result, false);
-		SetToolbar(result, true);
-		Show(result);
+		TypInfo.InvokeMethod(vDocument, "close", null);
+		SetAddressBar(vIE, false);
+		SetToolbar(vIE, true);
+		Show(vIE);
 		// Returns the document rather than the browser object, so callers work on the page
 		// content.
-		return doc;
+		return vDocument;
 	}//CreateDocument
 
 }//InternetExplorer
