@@ -68,8 +68,7 @@ namespace LORVEBEX.WebBrowser
 		{
 			Navigate("about:blank");
 			WaitFor();
-			HtmlDocument Result = this.Document;
-			return Result;
+			return this.Document;
 		}
 
 		public HtmlDocument CreateDocument(string aHTMLScript)
