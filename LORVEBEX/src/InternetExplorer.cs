@@ -27,13 +27,13 @@ public static class InternetExplorer {
 	public static void WaitFor(object aIE) {
 		// Busy-waits while pumping messages, so the UI keeps responding; the loop never ends if
 		// the state never advances.
-		while ((int)GetReadyState(aIE) < (int)WebBrowserReadyState.Interactive) {
+		while (GetReadyState(aIE) < WebBrowserReadyState.Interactive) {
 			LORVEBEX.Threads.ProcessMessages();
 		}//while
 	}//WaitFor
 
 	public static void WaitForComplete(object aIE) {
-		while ((int)GetReadyState(aIE) < (int)WebBrowserReadyState.Complete) {
+		while (GetReadyState(aIE) < WebBrowserReadyState.Complete) {
 			LORVEBEX.Threads.ProcessMessages();
 		}//while
 	}//WaitForComplete
@@ -52,22 +52,22 @@ public static class InternetExplorer {
 	}//Show
 
 	public static object CreateDocument(string aHTMLScript) {
-		Type type = Type.GetTypeFromProgID("InternetExplorer.Application");
-		object result = Activator.CreateInstance(type);
-		Navigate(result, "about:blank");
+		Type vIEType = Type.GetTypeFromProgID("InternetExplorer.Application");
+		object vIE = Activator.CreateInstance(vIEType);
+		Navigate(vIE, "about:blank");
 		// Only Interactive is awaited: about:blank is far enough along by then for its document to
 		// accept write.
-		WaitFor(result);
-		object doc = TypInfo.GetProperty(result, "document");
-		TypInfo.InvokeMethod(doc, "write", aHTMLScript);
+		WaitFor(vIE);
+		object vDocument = TypInfo.GetProperty(vIE, "document");
+		TypInfo.InvokeMethod(vDocument, "write", aHTMLScript);
 		// close ends the document stream so the written markup is rendered.
-		TypInfo.InvokeMethod(doc, "close", null);
-		SetAddressBar(result, false);
-		SetToolbar(result, true);
-		Show(result);
+		TypInfo.InvokeMethod(vDocument, "close", null);
+		SetAddressBar(vIE, false);
+		SetToolbar(vIE, true);
+		Show(vIE);
 		// Returns the document rather than the browser object, so callers work on the page
 		// content.
-		return doc;
+		return vDocument;
 	}//CreateDocument
 
 }//InternetExplorer
