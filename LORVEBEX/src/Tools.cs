@@ -459,9 +459,9 @@ namespace LORVEBEX
         /// Конвертация в Единое
         /// </summary>
         public static float TryStrToFloat(string aSource, float aDefault) {
-            float result = 0;
-            TryStrToFloat(aSource, ref result, aDefault);
-            return result;
+            float lResult = 0;
+            TryStrToFloat(aSource, ref lResult, aDefault);
+            return lResult;
         }
         /// <summary>
         /// Проверяет строку на возможность конвертации в Double
@@ -492,11 +492,11 @@ namespace LORVEBEX
         public static string GetEntryFileName(string aSuffix) {
             // GetEntryAssembly can be null when hosted from unmanaged code. The suffix is appended
             // to the full file name, extension included, for example "app.exe.cfg".
-            Assembly assembly = Assembly.GetEntryAssembly();
+            Assembly lAssembly = Assembly.GetEntryAssembly();
             if (!string.IsNullOrEmpty(aSuffix)) {
-                return assembly.Location + '.' + aSuffix;
+                return lAssembly.Location + '.' + aSuffix;
             }
-            return assembly.Location;
+            return lAssembly.Location;
         }
         /// <summary>
         /// Округление
