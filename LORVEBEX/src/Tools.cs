@@ -782,7 +782,7 @@ namespace LORVEBEX
         /// Округление
         /// </summary>
         public static double Round(double aValue, int aDecimals) {
-            return (double)System.Math.Round(aValue, aDecimals);
+            return System.Math.Round(aValue, aDecimals);
         }
         /// <summary>
         /// Округление
