@@ -74,7 +74,7 @@ namespace LORVEBEX
          // Element size in bytes. For example, Int32[5] has ByteLength 20, so t = 4.
          // Buffer.ByteLength and BlockCopy accept only arrays of primitive types and throw
          // ArgumentException for others. An empty array gives t = 0 and an empty result.
-         Int32 t = (Int32)System.Buffer.ByteLength(aSource) / System.Math.Max(aSource.Length, 1);
+         Int32 t = System.Buffer.ByteLength(aSource) / System.Math.Max(aSource.Length, 1);
 
          Result = new Byte[t * aLength];
          // Offsets and count are in bytes, hence scaled by t. For example, aIndex 2 and aLength 3
@@ -865,7 +865,7 @@ namespace LORVEBEX
                // largest result, (127 - -128)² = 65025, fits in Int32. The (SByte) cast relies on
                // the default unchecked context.
                int temp = (SByte)(Byte)dataAEnumerator.Current - (SByte)(Byte)dataBEnumerator.Current;
-               aDestination[dest] = (int)(temp * temp);
+               aDestination[dest] = temp * temp;
              }
             else
              {
