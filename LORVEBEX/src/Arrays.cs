@@ -71,15 +71,15 @@ namespace LORVEBEX
             throw new ArgumentOutOfRangeException("LORVEBEX.Arrays.ToByteArray: ArgumentOutOfRangeException");
           }
          Byte[] Result;
-         // Element size in bytes. For example, Int32[5] has ByteLength 20, so t = 4.
+         // Element size in bytes. For example, Int32[5] has ByteLength 20, so type_size = 4.
          // Buffer.ByteLength and BlockCopy accept only arrays of primitive types and throw
-         // ArgumentException for others. An empty array gives t = 0 and an empty result.
-         Int32 t = System.Buffer.ByteLength(aSource) / System.Math.Max(aSource.Length, 1);
+         // ArgumentException for others. An empty array gives type_size = 0 and an empty result.
+         Int32 type_size = System.Buffer.ByteLength(aSource) / System.Math.Max(aSource.Length, 1);
 
-         Result = new Byte[t * aLength];
-         // Offsets and count are in bytes, hence scaled by t. For example, aIndex 2 and aLength 3
-         // on an Int32 array copy bytes 8..19.
-         Buffer.BlockCopy(aSource, aIndex * t, Result, 0, aLength * t);
+         Result = new Byte[type_size * aLength];
+         // Offsets and count are in bytes, hence scaled by type_size. For example, aIndex 2 and
+         // aLength 3 on an Int32 array copy bytes 8..19.
+         Buffer.BlockCopy(aSource, aIndex * type_size, Result, 0, aLength * type_size);
 
          return Result;
        }
