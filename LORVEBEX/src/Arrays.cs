@@ -247,7 +247,7 @@ namespace LORVEBEX
             throw new ArgumentException("ArgumentException: ConvertTo2D");
           }
          Int32[,] Result = new Int32[aWidth, aHeight];
-         var Separator = aSource.GetEnumerator();
+         var Enumerator = aSource.GetEnumerator();
          Int32 Row;
          Int32 Col;
 
@@ -256,9 +256,9 @@ namespace LORVEBEX
             for (Col = 0; Col < aWidth; Col++)
              {
                // The length check above guarantees MoveNext succeeds for every cell.
-               if (Separator.MoveNext())
+               if (Enumerator.MoveNext())
                 {
-                  Result[Col, Row] = (Int32)Separator.Current;
+                  Result[Col, Row] = (Int32)Enumerator.Current;
                 }
              }
           }
