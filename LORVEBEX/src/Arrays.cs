@@ -775,7 +775,7 @@ namespace LORVEBEX
          // Writing straight into aSource would overwrite elements not yet read, so the permutation
          // is applied to a copy, which is then copied back.
          Array TempArray = (Array)aSource.Clone();
-         Int32[] _index = Arrays.Create(n, -1);
+         Int32[] Permutation = Arrays.Create(n, -1);
          Int32 j = 0;
          Int32 Index;
 
@@ -788,14 +788,14 @@ namespace LORVEBEX
              {
                Index = Global.Random.Next(n);
              }
-            while (Array.IndexOf(_index, Index, 0, i + 1) >= 0);
-            _index[i] = Index;
+            while (Array.IndexOf(Permutation, Index, 0, i + 1) >= 0);
+            Permutation[i] = Index;
           }
 
          // Перемещиваем
          for (int i = 0; i < n; i++)
           {
-            TempArray.SetValue(aSource.GetValue(_index[i]), i);
+            TempArray.SetValue(aSource.GetValue(Permutation[i]), i);
           }
 
          // The reordering happens in place, so the array reference held by callers stays the same.
