@@ -776,7 +776,6 @@ namespace LORVEBEX
          // is applied to a copy, which is then copied back.
          Array TempArray = (Array)aSource.Clone();
          Int32[] Permutation = Arrays.Create(n, -1);
-         Int32 j = 0;
          Int32 Index;
 
          // Builds a permutation by rejection: draws repeat until the index is not among those
