@@ -863,8 +863,8 @@ namespace LORVEBEX
                // -128..-1. For example, A = 0xFF and B = 0x01 give (-1 - 1)² = 4, not 254². The
                // largest result, (127 - -128)² = 65025, fits in Int32. The (SByte) cast relies on
                // the default unchecked context.
-               int temp = (SByte)(Byte)dataAEnumerator.Current - (SByte)(Byte)dataBEnumerator.Current;
-               aDestination[dest] = temp * temp;
+               int difference = (SByte)(Byte)dataAEnumerator.Current - (SByte)(Byte)dataBEnumerator.Current;
+               aDestination[dest] = difference * difference;
              }
             else
              {
