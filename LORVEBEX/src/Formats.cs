@@ -77,7 +77,7 @@ namespace LORVEBEX
       else
       {
         // For a negative exponent the number of decimals equals the exponent's magnitude.
-        double vResultValue = ((double)vValue) * System.Math.Pow(10, vManEx);
+        double vResultValue = vValue * System.Math.Pow(10, vManEx);
         vResult = vResultValue.ToString("F" + (-vManEx).ToString()).Trim();
       }
 
