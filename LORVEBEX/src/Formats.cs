@@ -20,7 +20,7 @@ namespace LORVEBEX
                         , Times.FormatDateTime("YYYY", Times.UnixToDateTime(Strings.SafeStrToInt(aValue)))
                         ) + aSuffix;
     else
-      aValue = "n/a";
+      aValue = Constants.NA;
     }
 
     public static void FormatAsXRDDMMMMYYYY(ref string aValue)
@@ -95,37 +95,37 @@ namespace LORVEBEX
 
       int vValue = Strings.SafeStrToInt(aValue);
 
-      if(aFormat.Equals("XYY")) 
+      if(aFormat.Equals(Constants.Format_XYY)) 
         aValue = Tools.Iif(vValue != 0, Times.FormatDateTime("YY", Times.UnixToDateTime(vValue)));
       else
-      if(aFormat.Equals("XYYYY"))
+      if(aFormat.Equals(Constants.Format_XYYYY))
         aValue = Tools.Iif(aValue != "0", Times.FormatDateTime("YYYY", Times.UnixToDateTime(vValue)));
       else
-      if(aFormat.Equals("XMM"))
+      if(aFormat.Equals(Constants.Format_XMM))
         aValue = Tools.Iif(vValue != 0, Times.FormatDateTime("MM", Times.UnixToDateTime(vValue)));
       else
-      if(aFormat.Equals("XMMMM"))
+      if(aFormat.Equals(Constants.Format_XMMMM))
         aValue = Tools.Iif(vValue != 0, Times.FormatDateTime("MMMM", Times.UnixToDateTime(vValue)));
       else
-      if (aFormat.Equals("XRMMMM"))//родительный падеж
+      if (aFormat.Equals(Constants.Format_XRMMMM))//родительный падеж
         aValue = Tools.Iif(vValue != 0, Constants.MonthNamesOf[Times.MonthIndexOf(Times.UnixToDateTime(vValue))]);
       else
-      if(aFormat.Equals("XDD"))
+      if(aFormat.Equals(Constants.Format_XDD))
         aValue = Tools.Iif(vValue != 0, Times.FormatDateTime("DD", Times.UnixToDateTime(vValue)));
       else
-      if(aFormat.Equals("XDD.MM.YYYY"))
-        aValue = Tools.Iif(vValue == 0, "n/a", Times.FormatDateTime("DD.MM.YYYY", Times.UnixToDateTime(vValue)));
+      if(aFormat.Equals(Constants.Format_XDDMMYYYY))
+        aValue = Tools.Iif(vValue == 0, Constants.NA, Times.FormatDateTime("DD.MM.YYYY", Times.UnixToDateTime(vValue)));
       else
-      if(aFormat.Equals("XDDMMMMYYYY"))
-        aValue = Tools.Iif(vValue == 0, "n/a", Times.FormatDateTime("DDMMMMYYYY", Times.UnixToDateTime(vValue)));
+      if(aFormat.Equals(Constants.Format_XDDMMMMYYYY))
+        aValue = Tools.Iif(vValue == 0, Constants.NA, Times.FormatDateTime("DDMMMMYYYY", Times.UnixToDateTime(vValue)));
       else
-      if(aFormat.Equals("XRDDMMMMYYYY"))//g
+      if(aFormat.Equals(Constants.Format_XRDDMMMMYYYY))//g
         Formats.FormatAsXRDDMMMMYYYY(ref aValue);
       else
-      if(aFormat.Equals("XRDDMMMMYYYYY"))//r
+      if(aFormat.Equals(Constants.Format_XRDDMMMMYYYYY))//r
         Formats.FormatAsXRDDMMMMYYYY(ref aValue, " г.");
       else
-      if(aFormat.Equals("DZ"))
+      if(aFormat.Equals(Constants.Format_DZ))
       {
         if(vValue == 0)
           aValue = ""; 
@@ -133,10 +133,10 @@ namespace LORVEBEX
           aValue = vValue.ToString();
       }
       else
-      if(aFormat.Equals("IDENT"))
+      if(aFormat.Equals(Constants.Format_IDENT))
         aValue = Strings.ToIdentifier(aValue);      
       else  
-      if(aFormat.Equals("SIGN"))
+      if(aFormat.Equals(Constants.Format_SIGN))
       {
         if(vValue == 0)
           aValue = ""; 
@@ -147,22 +147,22 @@ namespace LORVEBEX
           aValue = "-";
       }
       else
-      if(aFormat.Equals("NegAsNA"))
+      if(aFormat.Equals(Constants.Format_NegAsNA))
       {
         // Only negative values are replaced; zero and positive values pass through unchanged.
         if(vValue < 0)
           aValue = "не заполнено";
       }
       else
-      if(Strings.Like(aFormat,"SCALE#"))
+      if(Strings.Like(aFormat,Constants.Format_SCALE))
       {
-        aFormat = aFormat.Substring("SCALE#".Length);
+        aFormat = aFormat.Substring(Constants.Format_SCALE.Length);
         aValue = Formats.FormatAsSCALE(aFormat, aValue);
       }
       else
-      if(Strings.Like(aFormat,"CASE#"))
+      if(Strings.Like(aFormat,Constants.Format_CASE))
       {
-        aFormat = aFormat.Substring("CASE#".Length);
+        aFormat = aFormat.Substring(Constants.Format_CASE.Length);
         aValue = Formats.FormatAsCASE(aFormat, aValue);
       }
       else
