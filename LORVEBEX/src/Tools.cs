@@ -37,7 +37,7 @@ namespace LORVEBEX
                 return true;
             } else {
                 if (aRaiseException) {
-                    RaiseException("Unassigned Instance");
+                    RaiseException(Constants.UnassignedInstance);
                 }
                 return false;
             }
@@ -96,7 +96,7 @@ namespace LORVEBEX
         public static bool InheritsFrom(System.Type aInstance, System.Type aParentClass) {
             if (aParentClass == null) {
                 // A null parent class throws; a null instance only returns false.
-                RaiseException("LORVEBEX.Tools.InheritsFrom.aParentClass", "Unassigned Instance");
+                RaiseException("LORVEBEX.Tools.InheritsFrom.aParentClass", Constants.UnassignedInstance);
             }
             if (aInstance == null) {
                 return false;
@@ -602,10 +602,10 @@ namespace LORVEBEX
             // A non-INamed object gives "Undefined" and a null name gives "Untitled", so callers
             // never get null.
             if (lINamed == null) {
-                return "Undefined";
+                return Constants.Undefined;
             }
             if (lINamed.Name == null) {
-                return "Untitled";
+                return Constants.Untitled;
             }
             return lINamed.Name;
         }
