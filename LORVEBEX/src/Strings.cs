@@ -104,7 +104,7 @@ namespace LORVEBEX
 
 		public static string AddCaptionSuffix(string aCaption, string aSuffix)
 		{
-			if ((!string.IsNullOrEmpty(aCaption)) && (!string.IsNullOrEmpty(aSuffix))) return aCaption + " :: " + aSuffix;
+			if ((!string.IsNullOrEmpty(aCaption)) && (!string.IsNullOrEmpty(aSuffix))) return aCaption + Constants.CaptionSuffixSeparator + aSuffix;
 			return aCaption;
 		}
 
