@@ -71,15 +71,15 @@ namespace LORVEBEX
             throw new ArgumentOutOfRangeException("LORVEBEX.Arrays.ToByteArray: ArgumentOutOfRangeException");
           }
          Byte[] Result;
-         // Element size in bytes. For example, Int32[5] has ByteLength 20, so t = 4.
+         // Element size in bytes. For example, Int32[5] has ByteLength 20, so type_size = 4.
          // Buffer.ByteLength and BlockCopy accept only arrays of primitive types and throw
-         // ArgumentException for others. An empty array gives t = 0 and an empty result.
-         Int32 t = (Int32)System.Buffer.ByteLength(aSource) / System.Math.Max(aSource.Length, 1);
+         // ArgumentException for others. An empty array gives type_size = 0 and an empty result.
+         Int32 type_size = System.Buffer.ByteLength(aSource) / System.Math.Max(aSource.Length, 1);
 
-         Result = new Byte[t * aLength];
-         // Offsets and count are in bytes, hence scaled by t. For example, aIndex 2 and aLength 3
-         // on an Int32 array copy bytes 8..19.
-         Buffer.BlockCopy(aSource, aIndex * t, Result, 0, aLength * t);
+         Result = new Byte[type_size * aLength];
+         // Offsets and count are in bytes, hence scaled by type_size. For example, aIndex 2 and
+         // aLength 3 on an Int32 array copy bytes 8..19.
+         Buffer.BlockCopy(aSource, aIndex * type_size, Result, 0, aLength * type_size);
 
          return Result;
        }
@@ -247,7 +247,7 @@ namespace LORVEBEX
             throw new ArgumentException("ArgumentException: ConvertTo2D");
           }
          Int32[,] Result = new Int32[aWidth, aHeight];
-         var Separator = aSource.GetEnumerator();
+         var Enumerator = aSource.GetEnumerator();
          Int32 Row;
          Int32 Col;
 
@@ -256,9 +256,9 @@ namespace LORVEBEX
             for (Col = 0; Col < aWidth; Col++)
              {
                // The length check above guarantees MoveNext succeeds for every cell.
-               if (Separator.MoveNext())
+               if (Enumerator.MoveNext())
                 {
-                  Result[Col, Row] = (Int32)Separator.Current;
+                  Result[Col, Row] = (Int32)Enumerator.Current;
                 }
              }
           }
@@ -775,8 +775,7 @@ namespace LORVEBEX
          // Writing straight into aSource would overwrite elements not yet read, so the permutation
          // is applied to a copy, which is then copied back.
          Array TempArray = (Array)aSource.Clone();
-         Int32[] _index = Arrays.Create(n, -1);
-         Int32 j = 0;
+         Int32[] Permutation = Arrays.Create(n, -1);
          Int32 Index;
 
          // Builds a permutation by rejection: draws repeat until the index is not among those
@@ -788,14 +787,14 @@ namespace LORVEBEX
              {
                Index = Global.Random.Next(n);
              }
-            while (Array.IndexOf(_index, Index, 0, i + 1) >= 0);
-            _index[i] = Index;
+            while (Array.IndexOf(Permutation, Index, 0, i + 1) >= 0);
+            Permutation[i] = Index;
           }
 
          // Перемещиваем
          for (int i = 0; i < n; i++)
           {
-            TempArray.SetValue(aSource.GetValue(_index[i]), i);
+            TempArray.SetValue(aSource.GetValue(Permutation[i]), i);
           }
 
          // The reordering happens in place, so the array reference held by callers stays the same.
@@ -864,8 +863,8 @@ namespace LORVEBEX
                // -128..-1. For example, A = 0xFF and B = 0x01 give (-1 - 1)² = 4, not 254². The
                // largest result, (127 - -128)² = 65025, fits in Int32. The (SByte) cast relies on
                // the default unchecked context.
-               int temp = (SByte)(Byte)dataAEnumerator.Current - (SByte)(Byte)dataBEnumerator.Current;
-               aDestination[dest] = (int)(temp * temp);
+               int difference = (SByte)(Byte)dataAEnumerator.Current - (SByte)(Byte)dataBEnumerator.Current;
+               aDestination[dest] = difference * difference;
              }
             else
              {

@@ -37,7 +37,7 @@ namespace LORVEBEX
                 return true;
             } else {
                 if (aRaiseException) {
-                    RaiseException("Unassigned Instance");
+                    RaiseException(Constants.UnassignedInstance);
                 }
                 return false;
             }
@@ -96,7 +96,7 @@ namespace LORVEBEX
         public static bool InheritsFrom(System.Type aInstance, System.Type aParentClass) {
             if (aParentClass == null) {
                 // A null parent class throws; a null instance only returns false.
-                RaiseException("LORVEBEX.Tools.InheritsFrom.aParentClass", "Unassigned Instance");
+                RaiseException("LORVEBEX.Tools.InheritsFrom.aParentClass", Constants.UnassignedInstance);
             }
             if (aInstance == null) {
                 return false;
@@ -459,9 +459,9 @@ namespace LORVEBEX
         /// Конвертация в Единое
         /// </summary>
         public static float TryStrToFloat(string aSource, float aDefault) {
-            float result = 0;
-            TryStrToFloat(aSource, ref result, aDefault);
-            return result;
+            float lResult = 0;
+            TryStrToFloat(aSource, ref lResult, aDefault);
+            return lResult;
         }
         /// <summary>
         /// Проверяет строку на возможность конвертации в Double
@@ -492,11 +492,11 @@ namespace LORVEBEX
         public static string GetEntryFileName(string aSuffix) {
             // GetEntryAssembly can be null when hosted from unmanaged code. The suffix is appended
             // to the full file name, extension included, for example "app.exe.cfg".
-            Assembly assembly = Assembly.GetEntryAssembly();
+            Assembly lAssembly = Assembly.GetEntryAssembly();
             if (!string.IsNullOrEmpty(aSuffix)) {
-                return assembly.Location + '.' + aSuffix;
+                return lAssembly.Location + '.' + aSuffix;
             }
-            return assembly.Location;
+            return lAssembly.Location;
         }
         /// <summary>
         /// Округление
@@ -602,10 +602,10 @@ namespace LORVEBEX
             // A non-INamed object gives "Undefined" and a null name gives "Untitled", so callers
             // never get null.
             if (lINamed == null) {
-                return "Undefined";
+                return Constants.Undefined;
             }
             if (lINamed.Name == null) {
-                return "Untitled";
+                return Constants.Untitled;
             }
             return lINamed.Name;
         }
@@ -782,7 +782,7 @@ namespace LORVEBEX
         /// Округление
         /// </summary>
         public static double Round(double aValue, int aDecimals) {
-            return (double)System.Math.Round(aValue, aDecimals);
+            return System.Math.Round(aValue, aDecimals);
         }
         /// <summary>
         /// Округление
