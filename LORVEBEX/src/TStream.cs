@@ -13,13 +13,13 @@ namespace LORVEBEX
 			{
 				// Reads at most what is left after aIndex, limited to between 0 and the file
 				// length. For a 100-byte file with aIndex 40 and aCount 1000, 60 bytes are read.
-				long num = Tools.GetInbound(System.Math.Min(aCount, fileStream.Length - aIndex), 0L, fileStream.Length);
-				byte[] array = new byte[num];
+				long count = Tools.GetInbound(System.Math.Min(aCount, fileStream.Length - aIndex), 0L, fileStream.Length);
+				byte[] buffer = new byte[count];
 				fileStream.Seek(aIndex, SeekOrigin.Begin);
 				// Only the bytes actually read are written, and the cast to int limits one load to
 				// under 2 GB.
-				int read = fileStream.Read(array, 0, (int)num);
-				this.Write(array, 0, read);
+				int read = fileStream.Read(buffer, 0, (int)count);
+				this.Write(buffer, 0, read);
 				// Rewinds so the caller reads from the start of the loaded data.
 				base.Seek(0L, SeekOrigin.Begin);
 				fileStream.Close();
