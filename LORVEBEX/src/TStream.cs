@@ -28,11 +28,11 @@ namespace LORVEBEX
 		public void Load(string aFileName, long aIndex)
 		{
 			// long.MaxValue means "to the end of the file".
-			this.Load(aFileName, aIndex, 9223372036854775807L);
+			this.Load(aFileName, aIndex, long.MaxValue);
 		}
 		public void Load(string aFileName)
 		{
-			this.Load(aFileName, 0L, 9223372036854775807L);
+			this.Load(aFileName, 0L, long.MaxValue);
 		}
 	}
 }
