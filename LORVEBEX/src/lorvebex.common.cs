@@ -426,16 +426,16 @@ namespace LORVEBEX
             if (aInstance is IEnumerable)
             {
                 bool vMixCollection;
-                IEnumerator vY;
+                IEnumerator vEnumerator;
                 object vValue;
                 string vItemName = string.Empty;
 
                 vMixCollection = aInstance is ICollection && ((ICollection)aInstance).IsMixCollection;
-                vY = ((IEnumerable)aInstance).GetEnumerator();
-                while (vY.MoveNext())
+                vEnumerator = ((IEnumerable)aInstance).GetEnumerator();
+                while (vEnumerator.MoveNext())
                 {
                     vMarker = aSB.Length;
-                    vValue = vY.Current;
+                    vValue = vEnumerator.Current;
 
 
                     if (TypInfo.IsValueType(vValue))
