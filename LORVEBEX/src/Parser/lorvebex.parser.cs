@@ -357,16 +357,16 @@ namespace LORVEBEX.Parser
 
 		public string SkipWhiteSpaces()
 		{
-			int aPos = Position;
+			int mPos = Position;
 			while (IsWhiteSpace()) mPosition++;
-			return Data.Substring(aPos, (Position - aPos));
+			return Data.Substring(mPos, (Position - mPos));
 		}
 
 		public string SkipCrLfs()
 		{
-			int aPos = Position;
+			int mPos = Position;
 			while (IsCrLf()) mPosition++;
-			return Data.Substring(aPos, (Position - aPos));
+			return Data.Substring(mPos, (Position - mPos));
 		}
 
 		/// <summary>
@@ -375,7 +375,7 @@ namespace LORVEBEX.Parser
 		/// </summary>
 		public string SkipIdent()
 		{
-			int aPos = Position;
+			int mPos = Position;
 			if (FindIdent())
             {
 				int mStart = Position;
@@ -383,13 +383,13 @@ namespace LORVEBEX.Parser
 				while (IsIdentCharEx()) mPosition++;
 				return Data.Substring(mStart, (Position - mStart));
 			}
-			mPosition = aPos;
+			mPosition = mPos;
 			return string.Empty;
 		}
 
 		public string SkipNumber()
 		{
-			int aPos = Position;
+			int mPos = Position;
 			if (FindDigit())
 			{
 				int mStart = Position;
@@ -397,7 +397,7 @@ namespace LORVEBEX.Parser
 				while (IsDigitChar()) mPosition++;
 				return Data.Substring(mStart, (Position - mStart));
 			}
-			mPosition = aPos;
+			mPosition = mPos;
 			return string.Empty;
 		}
 
