@@ -429,7 +429,7 @@ namespace LORVEBEX.Parser
 			int mBalance = 0;
 			while (IsNotEof())
 			{
-				// A value left unclosed raises instead of scanning the same place forever.
+				// A value left unclosed raises, as FindFirstChar then finds no brace.
 				mWhat = FindFirstChar("}{", EExceptionKind.peBracketIsExpected);
 				switch (mWhat)
 				{
