@@ -72,19 +72,19 @@ namespace LORVEBEX.Templatters
             while (Parser.IsNotEof()) {
                 if (Parser.FindToken(@"{")) {
                     aResult.Append(Parser.Data.Substring(lPosition, Parser.Position - lPosition));
-                    int lOpenSquareBracket;
+                    int lOpenBrace;
                     int lColon;
                     string lSource = Parser.SkipValue();
                     lPosition = Parser.Position;
-                    lOpenSquareBracket = lSource.IndexOf('{');
+                    lOpenBrace = lSource.IndexOf('{');
                     lColon = lSource.IndexOf(':');
 
                     string lBuffer = null;
-                    bool lContinueFlag = true;
+                    bool lResolved = true;
                     // A body holding a nested "{" before any colon is treated as a nested template
                     // and run by a fresh templatter. If that fails, the body is re-emitted wrapped
                     // in braces.
-                    if (((lOpenSquareBracket >= 0 && lColon < 0)||(lOpenSquareBracket >= 0 && lOpenSquareBracket < lColon))) {
+                    if (((lOpenBrace >= 0 && lColon < 0)||(lOpenBrace >= 0 && lOpenBrace < lColon))) {
                         if (SubProcess(aInstance, lSource, ref lBuffer)) {
                             aResult.Append(LORVEBEX.Strings.Quote(lBuffer, '{', '}'));
                         } else {
@@ -94,11 +94,11 @@ namespace LORVEBEX.Templatters
                         // The text before the first colon is the property name and the rest is the
                         // format, so a format can itself contain colons.
                         if (lColon >= 0) {
-                            lContinueFlag = GetValue(aInstance, lSource.Substring(0, lColon), lSource.Substring(lColon + 1), ref lBuffer, aIndex);
+                            lResolved = GetValue(aInstance, lSource.Substring(0, lColon), lSource.Substring(lColon + 1), ref lBuffer, aIndex);
                         } else {
-                            lContinueFlag = GetValue(aInstance, lSource, ref lBuffer, aIndex);
+                            lResolved = GetValue(aInstance, lSource, ref lBuffer, aIndex);
                         }
-                        if (lContinueFlag) {
+                        if (lResolved) {
                             aResult.Append(lBuffer);
                         } else {
                             // An unresolved name is written back wrapped in braces, so unknown
