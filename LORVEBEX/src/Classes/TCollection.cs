@@ -395,7 +395,7 @@ namespace LORVEBEX.Classes {
 			// Steps run in this order: type check, default name, insert, Modified, then
 			// OnAddition. Handlers therefore see the item already in the list, with its name set.
 			CheckItemType(aInstance.GetType());
-			if (Tools.InheritsFrom(aInstance, typeof (TObject))) SetDefaultItemName((TObject) aInstance);
+			if (Tools.InheritsFrom(aInstance, typeof (TObject))) SetDefaultItemName(aInstance);
 			DoAdd(aIndex, aInstance);
 			Modified = true;
 			ItemAddition(aInstance);
@@ -801,7 +801,7 @@ namespace LORVEBEX.Classes {
 			// ClassAlias is the prefix, falling back to the type name. A TCustomModel subclass
 			// therefore gets Model1, Model2 and so on.
 			string lName = ((TObject) aInstance).ClassAlias;
-			if (String.IsNullOrEmpty(lName)) lName = ((TObject) aInstance).GetType().Name;
+			if (String.IsNullOrEmpty(lName)) lName = aInstance.GetType().Name;
 			((TObject) aInstance).Name = GetNewItemName(lName);
 		}
 		#endregion
