@@ -148,7 +148,7 @@ namespace LORVEBEX
 		#region public static void SaveProperties(RegistryKey, Guid, object, string[])
 		public static void SaveProperties(RegistryKey aRegistryKey, Guid aValueID, object aInstance, string[] aProperties)
 		{
-			string vProperties = Filer.WriteProperties(aInstance, aProperties, (string)null);
+			string vProperties = Filer.WriteProperties(aInstance, aProperties, null);
 			aRegistryKey.SetValue(aValueID.ToString(), vProperties);
 		}
 		#endregion
