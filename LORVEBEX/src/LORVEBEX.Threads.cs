@@ -38,11 +38,11 @@ namespace LORVEBEX
 
     public class TMessageFilter : IMessageFilter
     {
-      private int[] FFilteredIds;
+      private int[] mFilteredIds;
 
       public TMessageFilter(int[] aFilteredIds)
       {
-        FFilteredIds = aFilteredIds;
+        mFilteredIds = aFilteredIds;
       }
 
       /// <summary>
@@ -50,8 +50,8 @@ namespace LORVEBEX
       /// </summary>
       public bool PreFilterMessage(ref Message aMessage)
       {
-        for (int I = 0; I < FFilteredIds.Length; I++)
-          if (aMessage.Msg == FFilteredIds[I])
+        for (int i = 0; i < mFilteredIds.Length; i++)
+          if (aMessage.Msg == mFilteredIds[i])
             return true;
 
         return false;
