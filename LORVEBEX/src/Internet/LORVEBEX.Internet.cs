@@ -351,34 +351,34 @@ namespace LORVEBEX.Internet
         /// <returns>A string to receive or null, when the string havn't received.</returns>
         public string ReceiveAnsi(int aMaxBufferSize, string aWaitFor, int aTimeout)
         {
-            int n;
-            int m;
+            int vReceived;
+            int vIndex;
 
-            int prev = 0;
+            int vLastAvailable = 0;
             byte[] vBuffer;
             byte[] vWaitFor = Encoding.ASCII.GetBytes(aWaitFor);
             vBuffer = new byte[aMaxBufferSize];
 
-            DateTime vTimeout = DateTime.Now;
+            DateTime vStart = DateTime.Now;
             do
             {
-                if (Socket.Available > prev)
+                if (Socket.Available > vLastAvailable)
                 {
-                    n = Socket.Receive(vBuffer, aMaxBufferSize, SocketFlags.Peek);
-                    m = Tools.IndexOf(vBuffer, n, vWaitFor);
+                    vReceived = Socket.Receive(vBuffer, aMaxBufferSize, SocketFlags.Peek);
+                    vIndex = Tools.IndexOf(vBuffer, vReceived, vWaitFor);
 
-                    prev = Socket.Available;
-                    if (m >= 0)
+                    vLastAvailable = Socket.Available;
+                    if (vIndex >= 0)
                     {
                         // Read actually from the Reading Stream in the Length to avoid tick-lag in second call.
-                        n = Socket.Receive(vBuffer, m + vWaitFor.Length, SocketFlags.None);
-                        return Encoding.ASCII.GetString(vBuffer, 0, m);
+                        vReceived = Socket.Receive(vBuffer, vIndex + vWaitFor.Length, SocketFlags.None);
+                        return Encoding.ASCII.GetString(vBuffer, 0, vIndex);
                     }
                 }
 
                 Thread.Sleep(10);
             }
-            while (vTimeout.AddMilliseconds(aTimeout) >= DateTime.Now);
+            while (vStart.AddMilliseconds(aTimeout) >= DateTime.Now);
 
             return null;
         }
