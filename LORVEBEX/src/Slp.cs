@@ -117,7 +117,7 @@ public static class Slp {
 		int i, outputIndex;
 		byte currentData;
 		// The output is never longer than the input, so the input length is enough.
-		byte[] tmp = new byte[aData.Length];
+		byte[] output = new byte[aData.Length];
 		outputIndex = 0;
 		bool stuffing = false;
 		for (i = 0; i < aData.Length; i++) {
@@ -138,10 +138,10 @@ public static class Slp {
 				stuffing = true;
 				continue;
 			}//if
-			tmp[outputIndex++] = currentData;
+			output[outputIndex++] = currentData;
 		}//for
 		if (stuffing) throw new EndOfStreamException("LORVEBEX.Slp.Decode: Unexpected end of a packet");
-		return (byte[])Arrays.Copy(tmp, 0, outputIndex);
+		return (byte[])Arrays.Copy(output, 0, outputIndex);
 	}//Decode
 
 	public static byte[] Prepare(byte[] aData) {
@@ -231,24 +231,24 @@ public static class Slp {
 		/// </summary>
 		private Guid[] Enumerate(byte[] aAddress, byte aSegment) {
 			try {
-				byte[] result = Transfer(
+				byte[] reply = Transfer(
 					Arrays.Merge(
 						Arrays.Merge(new byte[]{(byte)Slp_master_command.Slp_system_enumerate}, aAddress),
 						new byte[]{aSegment}));
-				if (result.Length == 0) return new Guid[]{};
-				if (result.Length == 16) return new Guid[]{new Guid(result)};
+				if (reply.Length == 0) return new Guid[]{};
+				if (reply.Length == 16) return new Guid[]{new Guid(reply)};
 				throw new InvalidDataException();
 			} catch (CrcException) { }//try
 			if (aSegment == 0) return new Guid[]{};
 			aSegment--;
-			Guid[] result1 = Enumerate(aAddress, aSegment);
+			Guid[] lowerHalf = Enumerate(aAddress, aSegment);
 			byte[] address = new byte[aAddress.Length];
 			Arrays.Fill(address, (byte)0);
 			byte[] power = new byte[16];
 			Math.Power2(aSegment, power);
 			Math.Summa(aAddress, power, address);
-			Guid[] result2 = Enumerate(address, aSegment);
-			return (Guid[])Arrays.Merge(result1, result2);
+			Guid[] upperHalf = Enumerate(address, aSegment);
+			return (Guid[])Arrays.Merge(lowerHalf, upperHalf);
 		}//Enumerate
 
 		public Guid[] Enumerate() {
