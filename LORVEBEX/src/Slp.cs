@@ -257,26 +257,26 @@ public static class Slp {
 		}//Enumerate
 
 		public void Program() {
-			Transfer(new byte[]{6, Slave_address, 11, 3, 1, Packet_end, Packet_end, Stuffing_esc});
+			Transfer(new byte[]{(byte)Slp_master_command.Slp_device_write_data, Slave_address, 11, 3, 1, Packet_end, Packet_end, Stuffing_esc});
 		}//Program
 
 		public void Ask() {
-			Transfer(new byte[]{1, 165});
+			Transfer(new byte[]{(byte)Slp_master_command.Slp_device_ask, Slave_address});
 		}//Ask
 
 		public void ReadConfig() {
-			Transfer(new byte[]{5, 165, 11, 255, 0});
+			Transfer(new byte[]{(byte)Slp_master_command.Slp_device_read_data, Slave_address, 11, 255, 0});
 		}//ReadConfig
 
 		public void GetDatetime() {
-			Transfer(new byte[]{5, 165, 8});
+			Transfer(new byte[]{(byte)Slp_master_command.Slp_device_read_data, Slave_address, (byte)Slp_device_data_kind.Slp_device_data_kind_datetime});
 		}//GetDatetime
 
 		public void SetDatetime() {
 			DateTime dt = DateTime.UtcNow;
 			byte[] packet = new byte[]{
-				                  /*cmd*/ 6,
-								  /*adr*/ 165, /*dev*/ 8,
+				                  /*cmd*/ (byte)Slp_master_command.Slp_device_write_data,
+								  /*adr*/ Slave_address, /*dev*/ (byte)Slp_device_data_kind.Slp_device_data_kind_datetime,
 								  /*sec*/ 0,
 								  /*min*/ 0,
 								  /*hou*/ 0,
