@@ -13,11 +13,11 @@ namespace LORVEBEX {
 /// </summary>
 public static class Slp {
 
-	public const byte Packet_end = (byte)255;
-	public const byte Stuffing_esc = (byte)254;
-	public const byte Byte_esc_end = (byte)253;
-	public const byte Byte_esc_esc = (byte)252;
-	public const byte Slave_address = (byte)165;
+	public const byte Packet_end = 255;
+	public const byte Stuffing_esc = 254;
+	public const byte Byte_esc_end = 253;
+	public const byte Byte_esc_esc = 252;
+	public const byte Slave_address = 165;
 
 	public enum Slp_device_data_kind {
 		Slp_device_data_kind_boot = 1,
@@ -253,7 +253,7 @@ public static class Slp {
 
 		public Guid[] Enumerate() {
 			byte[] address = new byte[16];
-			return Enumerate(address, (byte)128);
+			return Enumerate(address, 128);
 		}//Enumerate
 
 		public void Program() {
