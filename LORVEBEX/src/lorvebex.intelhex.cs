@@ -121,16 +121,16 @@ namespace LORVEBEX
         {
             for (int i = 0; i < aRecordDescriptor.RecLen; i++)
             {
-                uint mAddress = aRecordDescriptor.ObtainAddress((byte)(i));
+                uint lAddress = aRecordDescriptor.ObtainAddress((byte)(i));
                 // Every data byte must land inside the buffer; a byte beyond it aborts the load,
                 // leaving earlier bytes already written.
-                if (Tools.Between((long)mAddress, 0, aBuffer.Length - 1))
+                if (Tools.Between((long)lAddress, 0, aBuffer.Length - 1))
                 {
-                    aBuffer[mAddress] = aRecordDescriptor.Data[i];
+                    aBuffer[lAddress] = aRecordDescriptor.Data[i];
                 }
                 else
                 {
-                    throw new ArgumentOutOfRangeException("aSource", string.Format("Address {0} out of range 0..{1} at {2}", mAddress, aBuffer.Length - 1, aLine));
+                    throw new ArgumentOutOfRangeException("aSource", string.Format("Address {0} out of range 0..{1} at {2}", lAddress, aBuffer.Length - 1, aLine));
                 }
             }
         }
@@ -214,11 +214,11 @@ namespace LORVEBEX
         public static void StringToBytes(string aSource, byte[] aBuffer, byte aFiller)
         {
             Arrays.Fill(aBuffer, aFiller);
-            var mDescriptor = new TRecordDescriptor(aFiller);
-            var mArray = Strings.TextToStringArray(aSource);
-            for (int i = 0; i < mArray.Length; i++)
+            var lDescriptor = new TRecordDescriptor(aFiller);
+            var lLines = Strings.TextToStringArray(aSource);
+            for (int i = 0; i < lLines.Length; i++)
             {
-                if (!string.IsNullOrEmpty(mArray[i])) ProcessLine(i + 1, mArray[i].ToCharArray(), mDescriptor, aBuffer);
+                if (!string.IsNullOrEmpty(lLines[i])) ProcessLine(i + 1, lLines[i].ToCharArray(), lDescriptor, aBuffer);
             }
         }
     }
