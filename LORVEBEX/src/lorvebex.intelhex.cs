@@ -89,9 +89,9 @@ namespace LORVEBEX
                     throw new ArgumentException(string.Format("Unexpected char: {0} at {1}:{2}", aSource[i], aLine, i));
                 }
             }
-            aRecordDescriptor.RecLen = (byte)(Tools.HexToByte(aSource[1], aSource[2]));
+            aRecordDescriptor.RecLen = Tools.HexToByte(aSource[1], aSource[2]);
             aRecordDescriptor.Offset = (ushort)(Tools.HexToByte(aSource[3], aSource[4]) * 0x100 + Tools.HexToByte(aSource[5], aSource[6]));
-            aRecordDescriptor.RecType = (byte)(Tools.HexToByte(aSource[7], aSource[8]));
+            aRecordDescriptor.RecType = Tools.HexToByte(aSource[7], aSource[8]);
             if (!Tools.Between(aRecordDescriptor.RecType, 0, 5))
             {
                 throw new ArgumentException(string.Format("Unexpected record type: {0} at {1}", aRecordDescriptor.RecType, aLine));
@@ -124,7 +124,7 @@ namespace LORVEBEX
                 uint lAddress = aRecordDescriptor.ObtainAddress((byte)(i));
                 // Every data byte must land inside the buffer; a byte beyond it aborts the load,
                 // leaving earlier bytes already written.
-                if (Tools.Between((long)lAddress, 0, aBuffer.Length - 1))
+                if (Tools.Between(lAddress, 0, aBuffer.Length - 1))
                 {
                     aBuffer[lAddress] = aRecordDescriptor.Data[i];
                 }
