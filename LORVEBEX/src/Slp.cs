@@ -13,11 +13,11 @@ namespace LORVEBEX {
 /// </summary>
 public static class Slp {
 
-	public const byte Packet_end = (byte)255;
-	public const byte Stuffing_esc = (byte)254;
-	public const byte Byte_esc_end = (byte)253;
-	public const byte Byte_esc_esc = (byte)252;
-	public const byte Slave_address = (byte)165;
+	public const byte Packet_end = 255;
+	public const byte Stuffing_esc = 254;
+	public const byte Byte_esc_end = 253;
+	public const byte Byte_esc_esc = 252;
+	public const byte Slave_address = 165;
 
 	public enum Slp_device_data_kind {
 		Slp_device_data_kind_boot = 1,
@@ -117,7 +117,7 @@ public static class Slp {
 		int i, outputIndex;
 		byte currentData;
 		// The output is never longer than the input, so the input length is enough.
-		byte[] tmp = new byte[aData.Length];
+		byte[] output = new byte[aData.Length];
 		outputIndex = 0;
 		bool stuffing = false;
 		for (i = 0; i < aData.Length; i++) {
@@ -138,10 +138,10 @@ public static class Slp {
 				stuffing = true;
 				continue;
 			}//if
-			tmp[outputIndex++] = currentData;
+			output[outputIndex++] = currentData;
 		}//for
 		if (stuffing) throw new EndOfStreamException("LORVEBEX.Slp.Decode: Unexpected end of a packet");
-		return (byte[])Arrays.Copy(tmp, 0, outputIndex);
+		return (byte[])Arrays.Copy(output, 0, outputIndex);
 	}//Decode
 
 	public static byte[] Prepare(byte[] aData) {
@@ -231,52 +231,52 @@ public static class Slp {
 		/// </summary>
 		private Guid[] Enumerate(byte[] aAddress, byte aSegment) {
 			try {
-				byte[] result = Transfer(
+				byte[] reply = Transfer(
 					Arrays.Merge(
 						Arrays.Merge(new byte[]{(byte)Slp_master_command.Slp_system_enumerate}, aAddress),
 						new byte[]{aSegment}));
-				if (result.Length == 0) return new Guid[]{};
-				if (result.Length == 16) return new Guid[]{new Guid(result)};
+				if (reply.Length == 0) return new Guid[]{};
+				if (reply.Length == 16) return new Guid[]{new Guid(reply)};
 				throw new InvalidDataException();
 			} catch (CrcException) { }//try
 			if (aSegment == 0) return new Guid[]{};
 			aSegment--;
-			Guid[] result1 = Enumerate(aAddress, aSegment);
+			Guid[] lowerHalf = Enumerate(aAddress, aSegment);
 			byte[] address = new byte[aAddress.Length];
 			Arrays.Fill(address, (byte)0);
 			byte[] power = new byte[16];
 			Math.Power2(aSegment, power);
 			Math.Summa(aAddress, power, address);
-			Guid[] result2 = Enumerate(address, aSegment);
-			return (Guid[])Arrays.Merge(result1, result2);
+			Guid[] upperHalf = Enumerate(address, aSegment);
+			return (Guid[])Arrays.Merge(lowerHalf, upperHalf);
 		}//Enumerate
 
 		public Guid[] Enumerate() {
 			byte[] address = new byte[16];
-			return Enumerate(address, (byte)128);
+			return Enumerate(address, 128);
 		}//Enumerate
 
 		public void Program() {
-			Transfer(new byte[]{6, Slave_address, 11, 3, 1, Packet_end, Packet_end, Stuffing_esc});
+			Transfer(new byte[]{(byte)Slp_master_command.Slp_device_write_data, Slave_address, 11, 3, 1, Packet_end, Packet_end, Stuffing_esc});
 		}//Program
 
 		public void Ask() {
-			Transfer(new byte[]{1, 165});
+			Transfer(new byte[]{(byte)Slp_master_command.Slp_device_ask, Slave_address});
 		}//Ask
 
 		public void ReadConfig() {
-			Transfer(new byte[]{5, 165, 11, 255, 0});
+			Transfer(new byte[]{(byte)Slp_master_command.Slp_device_read_data, Slave_address, 11, 255, 0});
 		}//ReadConfig
 
 		public void GetDatetime() {
-			Transfer(new byte[]{5, 165, 8});
+			Transfer(new byte[]{(byte)Slp_master_command.Slp_device_read_data, Slave_address, (byte)Slp_device_data_kind.Slp_device_data_kind_datetime});
 		}//GetDatetime
 
 		public void SetDatetime() {
 			DateTime dt = DateTime.UtcNow;
 			byte[] packet = new byte[]{
-				                  /*cmd*/ 6,
-								  /*adr*/ 165, /*dev*/ 8,
+				                  /*cmd*/ (byte)Slp_master_command.Slp_device_write_data,
+								  /*adr*/ Slave_address, /*dev*/ (byte)Slp_device_data_kind.Slp_device_data_kind_datetime,
 								  /*sec*/ 0,
 								  /*min*/ 0,
 								  /*hou*/ 0,

@@ -89,9 +89,9 @@ namespace LORVEBEX
                     throw new ArgumentException(string.Format("Unexpected char: {0} at {1}:{2}", aSource[i], aLine, i));
                 }
             }
-            aRecordDescriptor.RecLen = (byte)(Tools.HexToByte(aSource[1], aSource[2]));
+            aRecordDescriptor.RecLen = Tools.HexToByte(aSource[1], aSource[2]);
             aRecordDescriptor.Offset = (ushort)(Tools.HexToByte(aSource[3], aSource[4]) * 0x100 + Tools.HexToByte(aSource[5], aSource[6]));
-            aRecordDescriptor.RecType = (byte)(Tools.HexToByte(aSource[7], aSource[8]));
+            aRecordDescriptor.RecType = Tools.HexToByte(aSource[7], aSource[8]);
             if (!Tools.Between(aRecordDescriptor.RecType, 0, 5))
             {
                 throw new ArgumentException(string.Format("Unexpected record type: {0} at {1}", aRecordDescriptor.RecType, aLine));
@@ -121,16 +121,16 @@ namespace LORVEBEX
         {
             for (int i = 0; i < aRecordDescriptor.RecLen; i++)
             {
-                uint mAddress = aRecordDescriptor.ObtainAddress((byte)(i));
+                uint lAddress = aRecordDescriptor.ObtainAddress((byte)(i));
                 // Every data byte must land inside the buffer; a byte beyond it aborts the load,
                 // leaving earlier bytes already written.
-                if (Tools.Between((long)mAddress, 0, aBuffer.Length - 1))
+                if (Tools.Between(lAddress, 0, aBuffer.Length - 1))
                 {
-                    aBuffer[mAddress] = aRecordDescriptor.Data[i];
+                    aBuffer[lAddress] = aRecordDescriptor.Data[i];
                 }
                 else
                 {
-                    throw new ArgumentOutOfRangeException("aSource", string.Format("Address {0} out of range 0..{1} at {2}", mAddress, aBuffer.Length - 1, aLine));
+                    throw new ArgumentOutOfRangeException("aSource", string.Format("Address {0} out of range 0..{1} at {2}", lAddress, aBuffer.Length - 1, aLine));
                 }
             }
         }
@@ -214,11 +214,11 @@ namespace LORVEBEX
         public static void StringToBytes(string aSource, byte[] aBuffer, byte aFiller)
         {
             Arrays.Fill(aBuffer, aFiller);
-            var mDescriptor = new TRecordDescriptor(aFiller);
-            var mArray = Strings.TextToStringArray(aSource);
-            for (int i = 0; i < mArray.Length; i++)
+            var lDescriptor = new TRecordDescriptor(aFiller);
+            var lLines = Strings.TextToStringArray(aSource);
+            for (int i = 0; i < lLines.Length; i++)
             {
-                if (!string.IsNullOrEmpty(mArray[i])) ProcessLine(i + 1, mArray[i].ToCharArray(), mDescriptor, aBuffer);
+                if (!string.IsNullOrEmpty(lLines[i])) ProcessLine(i + 1, lLines[i].ToCharArray(), lDescriptor, aBuffer);
             }
         }
     }
