@@ -84,6 +84,21 @@ namespace LORVEBEX
 				return Services.GetServiceStatus(vServiceController, ref aStatus, ref aCapacity);
 		}
 
+		/// <summary>
+		/// Waits up to aTimeout seconds for aStatus; a service that misses it within that time gives false.
+		/// </summary>
+		private static bool WaitForStatus(ServiceController aServiceController, ServiceControllerStatus aStatus, int aTimeout)
+		{
+			try
+			{
+				aServiceController.WaitForStatus(aStatus, new TimeSpan(0, 0, aTimeout));
+			}
+			catch (System.ServiceProcess.TimeoutException)
+			{
+			}
+			return (aServiceController.Status == aStatus);
+		}
+
 		public static bool StartService(ServiceController aServiceController, int aTimeout)
 		{
 			if (aServiceController == null)
@@ -96,15 +111,7 @@ namespace LORVEBEX
 				else
 					if (aServiceController.Status == ServiceControllerStatus.Paused)
 						aServiceController.Continue();
-			// A service that misses the state within aTimeout makes this method return false.
-			try
-			{
-				aServiceController.WaitForStatus(ServiceControllerStatus.Running, new TimeSpan(0, 0, aTimeout));
-			}
-			catch (System.ServiceProcess.TimeoutException)
-			{
-			}
-			return (aServiceController.Status == ServiceControllerStatus.Running);
+			return Services.WaitForStatus(aServiceController, ServiceControllerStatus.Running, aTimeout);
 		}
 
 		public static bool StartService(string aName, int aTimeout)
@@ -123,14 +130,7 @@ namespace LORVEBEX
 				return false;
 			if (aServiceController.Status != ServiceControllerStatus.StopPending)
 				aServiceController.Stop();
-			try
-			{
-				aServiceController.WaitForStatus(ServiceControllerStatus.Stopped, new TimeSpan(0, 0, aTimeout));
-			}
-			catch (System.ServiceProcess.TimeoutException)
-			{
-			}
-			return (aServiceController.Status == ServiceControllerStatus.Stopped);
+			return Services.WaitForStatus(aServiceController, ServiceControllerStatus.Stopped, aTimeout);
 		}
 
 		public static bool StopService(string aName, int aTimeout)
@@ -153,14 +153,7 @@ namespace LORVEBEX
 					return false;
 				aServiceController.Pause();
 			}
-			try
-			{
-				aServiceController.WaitForStatus(ServiceControllerStatus.Paused, new TimeSpan(0, 0, aTimeout));
-			}
-			catch (System.ServiceProcess.TimeoutException)
-			{
-			}
-			return (aServiceController.Status == ServiceControllerStatus.Paused);
+			return Services.WaitForStatus(aServiceController, ServiceControllerStatus.Paused, aTimeout);
 		}
 
 		public static bool PauseService(string aName, int aTimeout)
@@ -183,14 +176,7 @@ namespace LORVEBEX
 					return false;
 				aServiceController.Continue();
 			}
-			try
-			{
-				aServiceController.WaitForStatus(ServiceControllerStatus.Running, new TimeSpan(0, 0, aTimeout));
-			}
-			catch (System.ServiceProcess.TimeoutException)
-			{
-			}
-			return (aServiceController.Status == ServiceControllerStatus.Running);
+			return Services.WaitForStatus(aServiceController, ServiceControllerStatus.Running, aTimeout);
 		}
 
 		public static bool ContinueService(string aName, int aTimeout)
