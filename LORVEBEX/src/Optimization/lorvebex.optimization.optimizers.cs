@@ -161,7 +161,8 @@ namespace LORVEBEX.Optimization
 				mPopulation = mNextPopulation;
 				mFitnesses = mNextFitnesses;
 			}
-			for (mGene = 0; mGene < mDimensions.Count; mGene++) mDimensions[mGene].CurrentIndex = mPopulation[GetBest(mFitnesses)][mGene];
+			int[] mBestIndexes = mPopulation[GetBest(mFitnesses)];
+			for (mGene = 0; mGene < mDimensions.Count; mGene++) mDimensions[mGene].CurrentIndex = mBestIndexes[mGene];
 		}
 
 		#endregion
